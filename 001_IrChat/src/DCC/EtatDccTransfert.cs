@@ -15,6 +15,9 @@ namespace IrChat.DCC
         Fini
 	}
 
+    delegate void ChangementEtatHandler(DccTransfertEventArgs e);
+    delegate void ChangementProgressionHandler(DccTransfertEventArgs e);
+
     abstract class IDccTransfert : Component
     {
         private int _index = -1;

@@ -13,6 +13,7 @@ using System.Windows.Forms;
 using IrChat.Common;
 using IrChat.Communication;
 using IrChat.Config;
+using Values = IrChat.Config.Values;
 
 namespace IrChat.Interface
 {
