@@ -50,8 +50,6 @@ namespace IrChat.Interface
             tsmiFichier.DropDownItems.Add("Options", null, OuvrirOptions);
             tsmiFichier.DropDownItems.Add("Quitter", null, delegate { Close(); });
             tsmiServeurs = new ToolStripMenuItem("Serveurs");
-            tsmiServeurs.DropDownItems.Add("-");
-            tsmiServeurs.DropDownOpening += ListeServeurs;
             tsmiUtilitaires = new ToolStripMenuItem("Utilitaires");
 
             msPrincipal = new MenuStrip();
@@ -79,6 +77,7 @@ namespace IrChat.Interface
             StartPosition = FormStartPosition.CenterScreen;
             Text = "IrChat";
 
+            ListeServeurs();
             ChargerPlugins();
             FormClosing += Fermeture;
         }
@@ -183,6 +182,7 @@ namespace IrChat.Interface
             {
                 o.ShowDialog(this);
             }
+            ListeServeurs();
         }
 
         /// <summary>
@@ -195,7 +195,10 @@ namespace IrChat.Interface
         #endregion
 
         #region Serveurs
-        private void ListeServeurs(object sender, EventArgs e)
+        /// <summary>
+        /// Remplit le menu Serveurs avec les serveurs enregistrés dans IrChat.config.
+        /// </summary>
+        private void ListeServeurs()
         {
             tsmiServeurs.DropDownItems.Clear();
             if (!System.IO.File.Exists(_configfile))

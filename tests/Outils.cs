@@ -1,0 +1,176 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Sockets;
+using System.Threading;
+using System.Windows.Forms;
+using NUnit.Framework;
+using IrChat.Communication;
+using IrChat.Interface;
+
+namespace IrChat.Tests
+{
+    /// <summary>
+    /// Démarre le programme comme EntryPoint (InitOptions puis la fenêtre principale), sur son
+    /// propre thread, dans un dossier de travail temporaire qui contient IrChat.config.
+    /// </summary>
+    [SetUpFixture]
+    public class Programme
+    {
+        public const string ADRESSE = "127.0.0.1:6667";
+        public static string Dossier;
+        public static string Bin = Path.GetDirectoryName(typeof(Programme).Assembly.Location);
+
+        [SetUp]
+        public void Demarrer()
+        {
+            Dossier = Path.Combine(Path.GetTempPath(), "irchat-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Dossier);
+            Environment.CurrentDirectory = Dossier;
+            File.WriteAllText("IrChat.config", File.ReadAllText(Path.Combine(Bin, "IrChat.config"))
+                .Replace("<DccPortsDebut>0", "<DccPortsDebut>5000")
+                .Replace("<Serveurs />", "<Serveurs><Serveur><Nom>Local</Nom><Adresse>" + ADRESSE + "</Adresse><Id>j2nick</Id></Serveur></Serveurs>")
+                .Replace("<Plugins />", "<Plugins><Entry><File>" + Path.Combine(Bin, "IrChat.Utilitaires.dll")
+                    + "</File><Class>IrChat.Utilitaires.Divers</Class><Nom>Divers</Nom></Entry></Plugins>"));
+
+            Principal.InitOptions();
+            ManualResetEvent pret = new ManualResetEvent(false);
+            Thread ui = new Thread(delegate()
+            {
+                Principal.Instance.Shown += delegate { pret.Set(); };
+                Application.Run(Principal.Instance);
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.IsBackground = true;
+            ui.Start();
+            Assert.IsTrue(pret.WaitOne(30000), "La fenêtre principale ne s'ouvre pas");
+        }
+
+        [TearDown]
+        public void Arreter()
+        {
+            Ui(delegate { Principal.Instance.Close(); });
+        }
+
+        #region Outils
+        public static void Ui(MethodInvoker Action)
+        {
+            Principal.Instance.Invoke(Action);
+        }
+
+        public static bool Attendre(Func<bool> Condition)
+        {
+            DateTime fin = DateTime.Now.AddSeconds(20);
+            while (DateTime.Now < fin)
+            {
+                if (Condition())
+                    return true;
+                Thread.Sleep(100);
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Texte affiché dans un channel.
+        /// </summary>
+        internal static string Texte(Channel Ch)
+        {
+            string s = null;
+            Ui(delegate { s = Ch.Controls[0].Controls["ircChat"].Text; });
+            return s;
+        }
+
+        internal static bool AttendreTexte(Channel Ch, string Texte)
+        {
+            return Attendre(delegate { return Programme.Texte(Ch).Contains(Texte); });
+        }
+
+        /// <summary>
+        /// Connecte la fenêtre principale au serveur IRC local et attend le message de bienvenue.
+        /// </summary>
+        internal static Serveur Connecter(string Nick)
+        {
+            Ui(delegate { Principal.Instance.Connecter(ADRESSE, Nick); });
+            Serveur s = Principal.Serveurs["127.0.0.1:6667:" + Nick];
+            Assert.IsTrue(Attendre(delegate { return s.Registered; }), "Pas de bienvenue pour " + Nick);
+            return s;
+        }
+
+        internal static Channel Rejoindre(Serveur S, string Chan)
+        {
+            S.Commandes.Join(Chan);
+            Assert.IsTrue(Attendre(delegate { return S.Channels.ContainsKey(Chan) && S.Channels[Chan].Users.ContainsKey(S.Connection.Nick); }));
+            return S.Channels[Chan];
+        }
+        #endregion
+    }
+
+    /// <summary>
+    /// Second utilisateur IRC, client brut des tests.
+    /// </summary>
+    public class ClientIrc : IDisposable
+    {
+        private TcpClient _tcp = new TcpClient();
+        private StreamWriter _ecriture;
+        private List<string> _lignes = new List<string>();
+        public readonly string Nick;
+
+        public ClientIrc(string Nick)
+        {
+            this.Nick = Nick;
+            _tcp.Connect("127.0.0.1", 6667);
+            _ecriture = new StreamWriter(_tcp.GetStream());
+            StreamReader lecture = new StreamReader(_tcp.GetStream());
+            Thread th = new Thread(delegate()
+            {
+                try
+                {
+                    string l;
+                    while ((l = lecture.ReadLine()) != null)
+                    {
+                        lock (_lignes) _lignes.Add(l);
+                        if (l.StartsWith("PING "))
+                            Envoyer("PONG " + l.Substring(5));
+                    }
+                }
+                catch (Exception) { }
+            });
+            th.IsBackground = true;
+            th.Start();
+            Envoyer("NICK " + Nick);
+            Envoyer("USER " + Nick + " 0 * :Client de test");
+            Assert.IsNotNull(Attendre(" 001 "));
+        }
+
+        public void Envoyer(string Ligne)
+        {
+            lock (_ecriture)
+            {
+                _ecriture.Write(Ligne + "\r\n");
+                _ecriture.Flush();
+            }
+        }
+
+        /// <summary>
+        /// Attend une ligne reçue qui contient le texte donné et la retire.
+        /// </summary>
+        public string Attendre(string Contenu)
+        {
+            string trouvee = null;
+            Programme.Attendre(delegate
+            {
+                lock (_lignes)
+                    trouvee = _lignes.Find(delegate(string l) { return l.Contains(Contenu); });
+                return trouvee != null;
+            });
+            if (trouvee != null)
+                lock (_lignes) _lignes.Remove(trouvee);
+            return trouvee;
+        }
+
+        public void Dispose()
+        {
+            _tcp.Close();
+        }
+    }
+}
