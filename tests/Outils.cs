@@ -58,9 +58,53 @@ namespace IrChat.Tests
             Principal.Instance.Invoke(Action);
         }
 
+        /// <summary>
+        /// Tape un texte dans la zone de commande d'un channel et appuie sur une touche.
+        /// </summary>
+        internal static void Taper(Channel Ch, string Texte, Keys Touche)
+        {
+            Ui(delegate
+            {
+                ChannelControl cc = (ChannelControl)Ch.Controls[0];
+                if (Texte != null)
+                    cc.Controls["ircCmde"].Text = Texte;
+                typeof(ChannelControl).GetMethod("CommandeKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(cc, new object[] { cc.Controls["ircCmde"], new KeyEventArgs(Touche) });
+            });
+        }
+
+        /// <summary>
+        /// Attend une boîte de message, rend son texte et la ferme.
+        /// </summary>
+        public static string FermerMessageBox()
+        {
+            Form f = null;
+            Attendre(delegate
+            {
+                foreach (Form o in Application.OpenForms)
+                    if (o.GetType().Name.Contains("MessageBox"))
+                        f = o;
+                return f != null;
+            });
+            if (f == null)
+                return null;
+            string texte = null;
+            f.Invoke(new MethodInvoker(delegate
+            {
+                texte = (string)f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(f);
+                f.Close();
+            }));
+            return texte;
+        }
+
         public static bool Attendre(Func<bool> Condition)
         {
-            DateTime fin = DateTime.Now.AddSeconds(20);
+            return Attendre(Condition, 20);
+        }
+
+        public static bool Attendre(Func<bool> Condition, int Secondes)
+        {
+            DateTime fin = DateTime.Now.AddSeconds(Secondes);
             while (DateTime.Now < fin)
             {
                 if (Condition())

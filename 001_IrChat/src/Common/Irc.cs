@@ -66,7 +66,7 @@ namespace IrChat.Common
 
         internal static class Regexp
         {
-            public static Regex Raw = new Regex("^:(.*) ([0-9]{3}) (.*)$", RegexOptions.Compiled);
+            public static Regex Raw = new Regex("^:(\\S*) ([0-9]{3}) (.*)$", RegexOptions.Compiled);
 
             public static Regex Ping = new Regex("^PING :(.*)", RegexOptions.Compiled);
             public static Regex Erreur = new Regex("^ERROR :(.*)", RegexOptions.Compiled);
@@ -78,7 +78,7 @@ namespace IrChat.Common
             public static Regex Ctcp2 = new Regex("^:(.*) NOTICE ([^:]*) :\x0001(.*)\x0001$", RegexOptions.Compiled);
             public static Regex Notice = new Regex("^:(.*) NOTICE ([^:]*) :(.*)$", RegexOptions.Compiled);
 
-            public static Regex Invite = new Regex("^:(.*) INVITE ([^:]*) :(.*)$", RegexOptions.Compiled);
+            public static Regex Invite = new Regex("^:(.*) INVITE ([^:]*) :?(.*)$", RegexOptions.Compiled);
             public static Regex Join = new Regex("^:(.*) JOIN :(.*)$", RegexOptions.Compiled);
             public static Regex Topic = new Regex("^:(.*) TOPIC ([^:]*) :(.*)$", RegexOptions.Compiled);
 

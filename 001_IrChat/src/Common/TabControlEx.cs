@@ -66,6 +66,28 @@ namespace IrChat.Common
     #endregion
 
     #region Fonctions
+    protected override Control.ControlCollection CreateControlsInstance()
+    {
+      return new ControlCollectionEx(this);
+    }
+
+    /// <summary>
+    /// Sous Mono, retirer l'onglet sélectionné laisse un index d'onglet périmé :
+    /// on sélectionne d'abord un autre onglet.
+    /// </summary>
+    class ControlCollectionEx : TabControl.ControlCollection
+    {
+      public ControlCollectionEx(TabControl Owner) : base(Owner) { }
+
+      public override void Remove(Control value)
+      {
+        TabControl tabc = (TabControl)Owner;
+        if (value == tabc.SelectedTab && tabc.TabCount > 1)
+          tabc.SelectedIndex = tabc.SelectedIndex == 0 ? 1 : 0;
+        base.Remove(value);
+      }
+    }
+
     /// <summary>
     /// Fonction récupérant l'index de l'onglet en fonction de la position
     /// du point du curseur au moment du clic

@@ -801,6 +801,7 @@ namespace IrChat.Communication
                     {
                         this._channels["$tatus"].WriteLine("\u0003" + Config.Values.MessageColor.Invite + " <Invite [" + Common.Irc.NickFromUser(Sender) + "]> " + ParamPlus);
                     }
+                    External.Instance.FireInvite(_identifiant, ParamPlus, Parametre, Common.Irc.NickFromUser(Sender));
                     break;
                 // :Command := NOTICE
                 case "NOTICE":

@@ -680,7 +680,7 @@ namespace IrChat.Interface
 			else
 			{
 				this._serveur.Channels.Remove(this._nom);
-				this.Quitter();
+				this._parent.Quitter();
 			}
 		}
 
@@ -903,14 +903,14 @@ namespace IrChat.Interface
 			this._serveur.Commandes.Mode(this._nom);
 			if (!Serveur.ChanInfoEvt.WaitOne(5000, false))
 			{
-				this.WriteLine(Values.MessageColor.Connection + Commun.GetResString("Commun.InfoChannelImpossible"));
+				this.WriteLine("\u0003" + Values.MessageColor.Connection + Commun.GetResString("Commun.InfoChannelImpossible"));
 				Serveur.ChanInfoDmd = false;
 				return;
 			}
 			this._serveur.Commandes.Mode(this._nom, "+b");
 			if (!Serveur.ChanInfoEvt.WaitOne(5000, false))
 			{
-				this.WriteLine(Values.MessageColor.Connection + Commun.GetResString("Commun.InfoChannelImpossible"));
+				this.WriteLine("\u0003" + Values.MessageColor.Connection + Commun.GetResString("Commun.InfoChannelImpossible"));
 				Serveur.ChanInfoDmd = false;
 				return;
 			}
@@ -918,7 +918,7 @@ namespace IrChat.Interface
 			this._serveur.Commandes.Topic(this._nom);
 			if (!Serveur.ChanInfoEvt.WaitOne(5000, false))
 			{
-				this.WriteLine(Values.MessageColor.Connection + Commun.GetResString("Commun.InfoChannelImpossible"));
+				this.WriteLine("\u0003" + Values.MessageColor.Connection + Commun.GetResString("Commun.InfoChannelImpossible"));
 				Serveur.ChanInfoDmd = false;
 				return;
 			}

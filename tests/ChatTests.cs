@@ -1,0 +1,220 @@
+using System.Drawing;
+using System.Windows.Forms;
+using NUnit.Framework;
+using IrChat.Common;
+using IrChat.Communication;
+using IrChat.Interface;
+using Values = IrChat.Config.Values;
+
+namespace IrChat.Tests
+{
+    [TestFixture]
+    public class ChatTests
+    {
+        #region Connexion
+        [Test]
+        public void J4_UneSaisieInvalideAfficheLErreurEtRetireLOnglet()
+        {
+            Principal.Instance.BeginInvoke(new MethodInvoker(delegate { Principal.Instance.Connecter(Programme.ADRESSE, "9abc"); }));
+            StringAssert.Contains("Le nick entré n'est pas valide.", Programme.FermerMessageBox());
+            Principal.Instance.BeginInvoke(new MethodInvoker(delegate { Principal.Instance.Connecter("127.0.0.1:0", "j4nick"); }));
+            StringAssert.Contains("Le port spécifié n'est pas valide.", Programme.FermerMessageBox());
+            Assert.IsTrue(Programme.Attendre(delegate { return !Principal.Serveurs.ContainsKey("127.0.0.1:0:j4nick"); }));
+            Assert.IsFalse(Principal.Serveurs.ContainsKey(Programme.ADRESSE + ":9abc"));
+
+            Programme.Ui(delegate { Principal.Instance.Connecter("127.0.0.1:6699", "j4nick"); });
+            Channel status = Principal.Serveurs["127.0.0.1:6699:j4nick"].Channels["$tatus"];
+            Assert.IsTrue(Programme.AttendreTexte(status, "Impossible de trouver le réseau."));
+        }
+
+        [Test]
+        public void J6_LePingDuServeurRecoitUnPong()
+        {
+            Serveur s = Programme.Connecter("j6nick");
+            string pong = null;
+            s.Connection.OnWriteLine += delegate(object o, string m) { if (m.StartsWith("PONG")) pong = m; };
+            Assert.IsTrue(Programme.Attendre(delegate { return pong != null; }, 40));
+            Assert.IsTrue(s.Connection.Connected);
+        }
+
+        [Test]
+        public void J7_QuitPuisFermetureDuStatus()
+        {
+            Serveur s = Programme.Connecter("j7nick");
+            using (ClientIrc autre = new ClientIrc("j7autre"))
+            {
+                Programme.Taper(s.Channels["$tatus"], "/quit", Keys.Return);
+                Assert.IsTrue(Programme.AttendreTexte(s.Channels["$tatus"], "Déconnecté de 127.0.0.1"));
+                Assert.IsFalse(s.Connection.Connected);
+
+                Programme.Ui(delegate { s.Channels["$tatus"].Fermeture(); });
+                Assert.IsFalse(Principal.Serveurs.ContainsKey(s.Identifiant));
+                Assert.IsTrue(s.IsDisposed);
+            }
+        }
+        #endregion
+
+        #region Channel
+        [Test]
+        public void J8_JoinRemplitLaNicklistTrieeEtColoree()
+        {
+            using (ClientIrc autre = new ClientIrc("j8autre"))
+            {
+                autre.Envoyer("JOIN #j8");
+                autre.Attendre("366");
+                Serveur s = Programme.Connecter("j8nick");
+                Channel ch = Programme.Rejoindre(s, "#j8");
+                Assert.IsTrue(Programme.Attendre(delegate { return ch.NicksOnChannel.Count == 2; }));
+                ListView lv = ((ChannelControl)ch.Controls[0]).ircNicklist;
+                string premier = null;
+                Color couleur = Color.Empty;
+                Programme.Ui(delegate { premier = lv.Items[0].Text; couleur = lv.Items[0].ForeColor; });
+                Assert.AreEqual("@j8autre", premier);
+                Assert.AreEqual(Principal.NicksColors["@"], couleur);
+                Assert.AreEqual(ChannelAccess.Op, ch.GetAccess("j8autre"));
+            }
+        }
+
+        [Test]
+        public void J9_EnvoiEchoHistoriqueEtCouleurs()
+        {
+            using (ClientIrc autre = new ClientIrc("j9autre"))
+            {
+                Serveur s = Programme.Connecter("j9nick");
+                Channel ch = Programme.Rejoindre(s, "#j9");
+                autre.Envoyer("JOIN #j9");
+                Programme.Taper(ch, "bonjour \u00034rouge", Keys.Return);
+                Assert.IsNotNull(autre.Attendre("PRIVMSG #j9 :bonjour \u00034rouge"));
+                Assert.IsTrue(Programme.AttendreTexte(ch, "<j9nick> bonjour rouge"));
+
+                RichTextBox rtb = (RichTextBox)ch.Controls[0].Controls["ircChat"];
+                Color c = Color.Empty;
+                Programme.Ui(delegate { rtb.Select(rtb.Text.LastIndexOf("rouge"), 5); c = rtb.SelectionColor; });
+                Assert.AreEqual(Color.Red.ToArgb(), c.ToArgb());
+
+                TextBox cmde = (TextBox)ch.Controls[0].Controls["ircCmde"];
+                Programme.Taper(ch, "deux", Keys.Return);
+                Programme.Taper(ch, null, Keys.Up);
+                Assert.AreEqual("deux", cmde.Text);
+                Programme.Taper(ch, null, Keys.Up);
+                Assert.AreEqual("bonjour \u00034rouge", cmde.Text);
+                Programme.Taper(ch, null, Keys.Down);
+                Programme.Taper(ch, null, Keys.Down);
+                Assert.AreEqual("", cmde.Text);
+                Programme.Taper(ch, "ab", Keys.Control | Keys.K);
+                Assert.AreEqual("\u0003ab", cmde.Text);
+            }
+        }
+
+        [Test]
+        public void J10_MessagesEntrantsRequetesActionsNoticesInvitesCtcp()
+        {
+            using (ClientIrc autre = new ClientIrc("j10autre"))
+            {
+                Serveur s = Programme.Connecter("j10nick");
+                Channel ch = Programme.Rejoindre(s, "#j10");
+                string invite = null;
+                External.InviteHandler h = delegate(string id, string chan, string invited, string by) { invite = chan + " " + invited + " " + by; };
+                External.Instance.Invite += h;
+                autre.Envoyer("JOIN #j10");
+                autre.Envoyer("PRIVMSG #j10 :J'ai 100 pommes");
+                Assert.IsTrue(Programme.AttendreTexte(ch, "<j10autre> J'ai 100 pommes"));
+                autre.Envoyer("PRIVMSG #j10 :\u0001ACTION danse\u0001");
+                Assert.IsTrue(Programme.AttendreTexte(ch, "*j10autre danse"));
+                autre.Envoyer("PRIVMSG j10nick :en prive");
+                Assert.IsTrue(Programme.Attendre(delegate { return s.Channels.ContainsKey("j10autre"); }));
+                Assert.IsTrue(Programme.AttendreTexte(s.Channels["j10autre"], "<j10autre> en prive"));
+                Programme.Ui(delegate { s.TabControl.SelectedTab = ch; });
+                autre.Envoyer("NOTICE j10nick :une notice");
+                autre.Envoyer("JOIN #j10b");
+                autre.Envoyer("INVITE j10nick #j10b");
+                Assert.IsTrue(Programme.AttendreTexte(ch, "<Notice [j10autre]> une notice"));
+                Assert.IsTrue(Programme.AttendreTexte(ch, "<Invite [j10autre]> #j10b"));
+                Assert.AreEqual("#j10b j10nick j10autre", invite);
+                External.Instance.Invite -= h;
+
+                Values.Messages.StatusAndChannelCtcp = true;
+                autre.Envoyer("PRIVMSG j10nick :\u0001VERSION\u0001");
+                Assert.IsTrue(Programme.AttendreTexte(s.Channels["$tatus"], "j10autre -> [VERSION]"));
+                Assert.IsTrue(Programme.AttendreTexte(ch, "j10autre -> [VERSION]"));
+                Values.Messages.StatusAndChannelCtcp = false;
+                Assert.IsFalse(Programme.Texte(s.Channels["$tatus"]).Contains("pommes"));
+            }
+        }
+
+        [Test]
+        public void J11_CommandesMeNickKickBanEchoEtBrutes()
+        {
+            using (ClientIrc autre = new ClientIrc("j11autre"))
+            {
+                Serveur s = Programme.Connecter("j11nick");
+                Channel ch = Programme.Rejoindre(s, "#j11");
+                autre.Envoyer("JOIN #j11");
+                autre.Attendre("366");
+                Programme.Taper(ch, "/me saute", Keys.Return);
+                Assert.IsNotNull(autre.Attendre("PRIVMSG #j11 :\u0001ACTION saute\u0001"));
+                Programme.Taper(ch, "/kick", Keys.Return);
+                Assert.IsTrue(Programme.AttendreTexte(ch, "/kick : Pas assez de parametres."));
+                Programme.Taper(ch, "/ban", Keys.Return);
+                Assert.IsTrue(Programme.AttendreTexte(ch, "/ban : Pas assez de parametres."));
+                Programme.Taper(ch, "/echo host", Keys.Return);
+                Assert.IsTrue(Programme.AttendreTexte(ch, "Votre host : localhost"));
+                Programme.Taper(ch, "/topic #j11 :Le sujet", Keys.Return);
+                Assert.IsNotNull(autre.Attendre("TOPIC #j11 :Le sujet"));
+                Programme.Taper(ch, "/kick j11autre dehors maintenant", Keys.Return);
+                Assert.IsNotNull(autre.Attendre("KICK #j11 j11autre :dehors maintenant"));
+                Programme.Taper(ch, "/nick j11neuf", Keys.Return);
+                Assert.IsTrue(Programme.AttendreTexte(ch, "Vous avez changé de nick en j11neuf"));
+                Assert.IsTrue(ch.Users.ContainsKey("j11neuf"));
+            }
+        }
+
+        [Test]
+        public void J12_LesAutresModifientLaNicklist()
+        {
+            using (ClientIrc autre = new ClientIrc("j12autre"))
+            using (ClientIrc trois = new ClientIrc("j12trois"))
+            {
+                Serveur s = Programme.Connecter("j12nick");
+                Channel ch = Programme.Rejoindre(s, "#j12");
+                autre.Envoyer("JOIN #j12");
+                trois.Envoyer("JOIN #j12");
+                Assert.IsTrue(Programme.AttendreTexte(ch, "j12trois vient de rejoindre le channel"));
+                Programme.Taper(ch, "/mode #j12 +o j12autre", Keys.Return);
+                Assert.IsTrue(Programme.Attendre(delegate { return ch.GetAccess("j12autre") == ChannelAccess.Op; }));
+                autre.Envoyer("MODE #j12 +v j12trois");
+                Assert.IsTrue(Programme.Attendre(delegate { return ch.GetAccess("j12trois") == ChannelAccess.Voice; }));
+                autre.Envoyer("MODE #j12 -v j12trois");
+                Assert.IsTrue(Programme.Attendre(delegate { return ch.GetAccess("j12trois") == ChannelAccess.None; }));
+                autre.Envoyer("TOPIC #j12 :nouveau sujet");
+                Assert.IsTrue(Programme.AttendreTexte(ch, "j12autre a changé le topic de #j12 : nouveau sujet"));
+                trois.Envoyer("NICK j12tri");
+                Assert.IsTrue(Programme.Attendre(delegate { return ch.Users.ContainsKey("j12tri"); }));
+                trois.Envoyer("PART #j12 :au revoir");
+                Assert.IsTrue(Programme.Attendre(delegate { return !ch.Users.ContainsKey("j12tri"); }));
+                autre.Envoyer("KICK #j12 j12nick :ouste");
+                Assert.IsTrue(Programme.AttendreTexte(ch, "Vous avez été kické par j12autre (ouste)"));
+                Assert.AreEqual(0, ch.NicksOnChannel.Count);
+            }
+        }
+
+        [Test]
+        public void J13_FermerUnChannelEnvoiePartEtUneRequeteSeFerme()
+        {
+            using (ClientIrc autre = new ClientIrc("j13autre"))
+            {
+                Serveur s = Programme.Connecter("j13nick");
+                Channel ch = Programme.Rejoindre(s, "#j13");
+                autre.Envoyer("PRIVMSG j13nick :coucou");
+                Assert.IsTrue(Programme.Attendre(delegate { return s.Channels.ContainsKey("j13autre"); }));
+                Programme.Ui(delegate { s.TabControl.SelectedTab = ch; Principal.Instance.cmChannel.Items[0].PerformClick(); });
+                Assert.IsTrue(Programme.Attendre(delegate { return !s.Channels.ContainsKey("#j13") && ch.IsDisposed; }));
+                Channel requete = s.Channels["j13autre"];
+                Programme.Ui(delegate { requete.Fermeture(); });
+                Assert.IsTrue(requete.IsDisposed);
+                Assert.IsFalse(s.Channels.ContainsKey("j13autre"));
+            }
+        }
+        #endregion
+    }
+}
