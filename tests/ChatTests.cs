@@ -9,7 +9,7 @@ using Values = IrChat.Config.Values;
 namespace IrChat.Tests
 {
     [TestFixture]
-    public class ChatTests
+    public class ChatTests : Essai
     {
         #region Connexion
         [Test]

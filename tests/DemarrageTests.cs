@@ -7,7 +7,7 @@ using Values = IrChat.Config.Values;
 namespace IrChat.Tests
 {
     [TestFixture]
-    public class DemarrageTests
+    public class DemarrageTests : Essai
     {
         [Test]
         public void J1_LeDemarrageLitIrChatConfigEtOuvreLaFenetre()

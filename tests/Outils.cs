@@ -150,6 +150,19 @@ namespace IrChat.Tests
     }
 
     /// <summary>
+    /// Base des tests : NUnit remet le dossier de travail à chaque test, on le replace dans le
+    /// dossier où IrChat lit et écrit son IrChat.config.
+    /// </summary>
+    public abstract class Essai
+    {
+        [SetUp]
+        public void DossierDeTravail()
+        {
+            Environment.CurrentDirectory = Programme.Dossier;
+        }
+    }
+
+    /// <summary>
     /// Second utilisateur IRC, client brut des tests.
     /// </summary>
     public class ClientIrc : IDisposable

@@ -662,6 +662,7 @@ namespace IrChat.Interface
 
 		public void Activation()
 		{
+			this._parent.ForeColor = Color.Black;
 			this.ircChat.Invalidate();
 			this.ircCmde.Focus();
 		}

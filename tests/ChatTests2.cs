@@ -1,0 +1,157 @@
+using System.Drawing;
+using System.Reflection;
+using System.Windows.Forms;
+using NUnit.Framework;
+using IrChat.Communication;
+using IrChat.Interface;
+using Values = IrChat.Config.Values;
+
+namespace IrChat.Tests
+{
+    [TestFixture]
+    public class ChatTests2 : Essai
+    {
+        internal static void Appeler(Channel Ch, string Methode, params object[] Args)
+        {
+            Programme.Ui(delegate
+            {
+                typeof(ChannelControl).GetMethod(Methode, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Ch.Controls[0], Args);
+            });
+        }
+
+        [Test]
+        public void J14_DoubleClicSurUnNickOuvreUneRequete()
+        {
+            using (ClientIrc autre = new ClientIrc("j14autre"))
+            {
+                autre.Envoyer("JOIN #j14");
+                autre.Attendre("366");
+                Serveur s = Programme.Connecter("j14nick");
+                Channel ch = Programme.Rejoindre(s, "#j14");
+                ListView lv = ((ChannelControl)ch.Controls[0]).ircNicklist;
+                Programme.Ui(delegate { lv.Items[0].Selected = true; });
+                Appeler(ch, "DblClick", lv, null);
+                Assert.IsTrue(s.Channels.ContainsKey("j14autre"));
+            }
+        }
+
+        [Test]
+        public void J16_J17_SalutALArriveeEtCouleurDesOnglets()
+        {
+            Values.Messages.Greet["j16autre"] = "Salut toi";
+            using (ClientIrc autre = new ClientIrc("j16autre"))
+            {
+                Serveur s = Programme.Connecter("j16nick");
+                Channel ch = Programme.Rejoindre(s, "#j16");
+                Channel ch2 = Programme.Rejoindre(s, "#j16b");
+                autre.Envoyer("JOIN #j16");
+                Assert.IsNotNull(autre.Attendre("PRIVMSG #j16 :Salut toi"));
+
+                Assert.AreEqual(Values.Apparence.TabTitleActionColor, ch.ForeColor);
+                Programme.Ui(delegate { s.TabControl.SelectedTab = ch; });
+                Assert.AreEqual(Color.Black, ch.ForeColor);
+            }
+            Values.Messages.Greet.Clear();
+        }
+
+        [Test]
+        public void J18_LaSelectionEstCopiee()
+        {
+            Serveur s = Programme.Connecter("j18nick");
+            Channel ch = Programme.Rejoindre(s, "#j18");
+            RichTextBox rtb = (RichTextBox)ch.Controls[0].Controls["ircChat"];
+            string copie = null;
+            Programme.Ui(delegate
+            {
+                rtb.Select(rtb.Text.IndexOf("rejoindre"), 9);
+                typeof(ChannelControl).GetMethod("MouseUpGeneral", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(ch.Controls[0], new object[] { rtb, null });
+                copie = Clipboard.GetText();
+            });
+            Assert.AreEqual("rejoindre", copie);
+        }
+
+        [Test]
+        public void J19_MenuDeLaNicklist()
+        {
+            Values.Messages.Kick["Flood"] = "Pas de flood";
+            Values.Messages.Ban["Spam"] = "Pas de spam";
+            Values.Messages.Slaps["Truite"] = "gifle $nick avec une truite";
+            Values.Messages.Ctcp["Version"] = "VERSION";
+            using (ClientIrc autre = new ClientIrc("j19autre"))
+            {
+                Serveur s = Programme.Connecter("j19nick");
+                Channel ch = Programme.Rejoindre(s, "#j19");
+                autre.Envoyer("JOIN #j19");
+                Assert.IsTrue(Programme.Attendre(delegate { return ch.Users.ContainsKey("j19autre"); }));
+                ListView lv = ((ChannelControl)ch.Controls[0]).ircNicklist;
+                ContextMenuStrip cm = Principal.Instance.cmNicklist;
+                Programme.Ui(delegate
+                {
+                    s.TabControl.SelectedTab = ch;
+                    foreach (ListViewItem lvi in lv.Items)
+                        lvi.Selected = lvi.SubItems[1].Text == "j19autre";
+                    cm.Show(lv, 1, 1);
+                    cm.Close();
+                    ((ToolStripMenuItem)cm.Items[2]).DropDownItems[0].PerformClick();
+                    ((ToolStripMenuItem)cm.Items[3]).DropDownItems[0].PerformClick();
+                    ((ToolStripMenuItem)cm.Items[1]).DropDownItems[0].PerformClick();
+                });
+                Assert.IsNotNull(autre.Attendre("PRIVMSG #j19 :\u0001ACTION gifle j19autre avec une truite\u0001"));
+                Assert.IsNotNull(autre.Attendre("PRIVMSG j19autre :\u0001VERSION\u0001"));
+                Assert.IsNotNull(autre.Attendre("MODE #j19 +b *!*@localhost"));
+                Assert.IsNotNull(autre.Attendre("KICK #j19 j19autre :Pas de spam"));
+            }
+            Values.Messages.Kick.Clear();
+            Values.Messages.Ban.Clear();
+            Values.Messages.Slaps.Clear();
+            Values.Messages.Ctcp.Clear();
+        }
+    }
+
+    /// <summary>
+    /// Passe en dernier : la boîte d'informations tourne sur son propre thread, et sous Mono
+    /// l'interface des tests suivants s'en trouve bloquée.
+    /// </summary>
+    [TestFixture]
+    public class ZInfosChannelTests : Essai
+    {
+        [Test]
+        public void J15_InformationsDuChannelEtExpiration()
+        {
+            Serveur s = Programme.Connecter("j15nick");
+            Channel ch = Programme.Rejoindre(s, "#j15");
+            ChatTests2.Appeler(ch, "ChannelInfos");
+            Assert.IsTrue(Programme.AttendreTexte(ch, "Impossible d'obtenir les informations du channel"));
+            StringAssert.DoesNotContain("3Impossible", Programme.Texte(ch));
+
+            using (ClientIrc autre = new ClientIrc("j15autre"))
+            {
+                autre.Envoyer("JOIN #j15");
+                ch.Commandes.Topic("Ancien sujet");
+                ch.Commandes.Mode("+b", "*!*@banni");
+                Assert.IsTrue(Programme.AttendreTexte(ch, "a mis les modes +b"));
+                ChatTests2.Appeler(ch, "ChannelInfos");
+                Form infos = null;
+                Assert.IsTrue(Programme.Attendre(delegate
+                {
+                    foreach (Form f in Application.OpenForms)
+                        if (f is ChanInfos) infos = f;
+                    return infos != null;
+                }));
+                infos.Invoke(new MethodInvoker(delegate
+                {
+                    Assert.AreEqual("Ancien sujet", infos.Controls["tbTopic"].Text);
+                    Assert.IsTrue(((CheckBox)infos.Controls["cbt"]).Checked);
+                    Assert.AreEqual("*!*@banni", ((ListView)infos.Controls["LV"]).Items[0].Text);
+                    infos.Controls["tbTopic"].Text = "Nouveau sujet";
+                    ((CheckBox)infos.Controls["cbm"]).Checked = true;
+                    ((Button)infos.Controls["btnTopic"]).PerformClick();
+                }));
+                Assert.IsNotNull(autre.Attendre("TOPIC #j15 :Nouveau sujet"));
+                Assert.IsNotNull(autre.Attendre("MODE #j15 +m"));
+            }
+        }
+
+    }
+}
