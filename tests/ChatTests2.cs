@@ -129,6 +129,7 @@ namespace IrChat.Tests
             {
                 autre.Envoyer("JOIN #j15");
                 ch.Commandes.Topic("Ancien sujet");
+                ch.Commandes.Mode("+s");
                 ch.Commandes.Mode("+b", "*!*@banni");
                 Assert.IsTrue(Programme.AttendreTexte(ch, "a mis les modes +b"));
                 ChatTests2.Appeler(ch, "ChannelInfos");
@@ -142,7 +143,7 @@ namespace IrChat.Tests
                 infos.Invoke(new MethodInvoker(delegate
                 {
                     Assert.AreEqual("Ancien sujet", infos.Controls["tbTopic"].Text);
-                    Assert.IsTrue(((CheckBox)infos.Controls["cbt"]).Checked);
+                    Assert.IsTrue(((CheckBox)infos.Controls["cbs"]).Checked);
                     Assert.AreEqual("*!*@banni", ((ListView)infos.Controls["LV"]).Items[0].Text);
                     infos.Controls["tbTopic"].Text = "Nouveau sujet";
                     ((CheckBox)infos.Controls["cbm"]).Checked = true;

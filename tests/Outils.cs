@@ -74,7 +74,7 @@ namespace IrChat.Tests
         }
 
         /// <summary>
-        /// Attend une boîte de message, rend son texte et la ferme.
+        /// Attend une boîte de message, rend son texte et clique sur son premier bouton (OK, Oui).
         /// </summary>
         public static string FermerMessageBox()
         {
@@ -92,7 +92,12 @@ namespace IrChat.Tests
             f.Invoke(new MethodInvoker(delegate
             {
                 texte = (string)f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(f);
-                f.Close();
+                foreach (Control c in f.Controls)
+                    if (c is Button)
+                    {
+                        ((Button)c).PerformClick();
+                        return;
+                    }
             }));
             return texte;
         }

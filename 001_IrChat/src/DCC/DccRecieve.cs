@@ -44,7 +44,7 @@ namespace IrChat.DCC
 
             size = Taille;
 
-            if (!File.Exists(Fichier))
+            if (!File.Exists(Path.Combine(General.DccDirectory, Fichier)))
             {
                 _thstart = new Thread(new ThreadStart(Start));
                 _thstart.IsBackground = true;
@@ -153,6 +153,7 @@ namespace IrChat.DCC
 
                 fs.Write(bytes, 0, nbbyte);
                 fs.Flush();
+                _sck.Send(BitConverter.GetBytes(IPAddress.HostToNetworkOrder((int)receivedbytes)));
 
                 OnChangementProgression(new DccTransfertEventArgs(this, String.Empty, EtatDccTransfert.EnCours,
                     (int)Math.Ceiling(((double)receivedbytes / (double)size) * 100f)));
