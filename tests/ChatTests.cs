@@ -165,7 +165,7 @@ namespace IrChat.Tests
                 Assert.IsNotNull(autre.Attendre("KICK #j11 j11autre :dehors maintenant"));
                 Programme.Taper(ch, "/nick j11neuf", Keys.Return);
                 Assert.IsTrue(Programme.AttendreTexte(ch, "Vous avez changé de nick en j11neuf"));
-                Assert.IsTrue(ch.Users.ContainsKey("j11neuf"));
+                Assert.IsTrue(Programme.Attendre(delegate { return ch.Users.ContainsKey("j11neuf"); }));
             }
         }
 

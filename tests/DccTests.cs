@@ -45,9 +45,6 @@ namespace IrChat.Tests
             b.Connection.OnReadLine += delegate(object o, string l) { if (l.Contains("DCC SEND")) offre = l; };
             Values.General.DccDirectory = Path.Combine(Programme.Dossier, "recus");
             Directory.CreateDirectory(Values.General.DccDirectory);
-            Values.General.DccPorts = true;
-            Values.General.DccPortsStart = 5100;
-            Values.General.DccPortsEnd = 5110;
             string fichier = Path.Combine(Programme.Dossier, "gros.bin");
             byte[] contenu = new byte[150000];
             new Random(20).NextBytes(contenu);
@@ -70,7 +67,6 @@ namespace IrChat.Tests
             Envoyer("j20b", fichier, a);
             Programme.FermerMessageBox();
             Assert.IsTrue(Programme.Attendre(delegate { return Etat(envoi.Index + 3) == "Erreur"; }));
-            Values.General.DccPorts = false;
         }
 
         [Test]

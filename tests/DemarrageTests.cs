@@ -12,7 +12,7 @@ namespace IrChat.Tests
         [Test]
         public void J1_LeDemarrageLitIrChatConfigEtOuvreLaFenetre()
         {
-            Assert.AreEqual(5000, Values.General.DccPortsStart);
+            Assert.AreEqual(5100, Values.General.DccPortsStart);
             Assert.AreEqual("fr-FR", Values.General.Language.Name);
             Assert.IsTrue(Principal.Instance.Visible);
             Assert.AreEqual(3, Principal.Instance.MainMenuStrip.Items.Count);

@@ -114,6 +114,7 @@ namespace IrChat.Tests
                 Assert.AreEqual(2, langue.Items.Count);
                 langue.SelectedIndex = 1;
                 Controle<RadioButton>(o, "rbDcc2").Checked = true;
+                Controle<CheckBox>(o, "cbPorts").Checked = false;
                 Assert.IsFalse(Controle<TextBox>(o, "tbPorts1").Enabled);
                 Controle<CheckBox>(o, "cbPorts").Checked = true;
                 Assert.IsTrue(Controle<TextBox>(o, "tbPorts1").Enabled);
@@ -156,13 +157,14 @@ namespace IrChat.Tests
             RepondreInputBox("j25nick");
             Valider(o);
             ToolStripMenuItem menu = (ToolStripMenuItem)Principal.Instance.MainMenuStrip.Items[1];
+            Assert.IsTrue(Programme.Attendre(delegate { return menu.DropDownItems.Count == avant + 1; }));
             Assert.AreEqual("Essai2 (127.0.0.1:6667)", menu.DropDownItems[avant].Text);
 
             o = Ouvrir();
             lv = Controle<ListView>(o, "lvServeurs");
             Dans(o, delegate { Controle<TabControl>(o, "tabctrl").SelectedIndex = 1; lv.Items[avant].Selected = true; lv.ContextMenuStrip.Items[1].PerformClick(); });
             Valider(o);
-            Assert.AreEqual(avant, menu.DropDownItems.Count);
+            Assert.IsTrue(Programme.Attendre(delegate { return menu.DropDownItems.Count == avant; }));
         }
 
         [Test]
@@ -229,7 +231,7 @@ namespace IrChat.Tests
                 Values.MessageColor.Join = "9";
                 Principal.InitOptions();
                 Assert.AreEqual("9", Values.MessageColor.Join);
-                Assert.AreEqual(5000, Values.General.DccPortsStart);
+                Assert.AreEqual(5100, Values.General.DccPortsStart);
             }
             finally
             {

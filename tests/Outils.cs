@@ -18,6 +18,7 @@ namespace IrChat.Tests
     public class Programme
     {
         public const string ADRESSE = "127.0.0.1:6667";
+        public const string FLUX = "http://127.0.0.1:8765/flux.xml";
         public static string Dossier;
         public static string Bin = Path.GetDirectoryName(typeof(Programme).Assembly.Location);
 
@@ -28,10 +29,11 @@ namespace IrChat.Tests
             Directory.CreateDirectory(Dossier);
             Environment.CurrentDirectory = Dossier;
             File.WriteAllText("IrChat.config", File.ReadAllText(Path.Combine(Bin, "IrChat.config"))
-                .Replace("<DccPortsDebut>0", "<DccPortsDebut>5000")
+                .Replace("<DccPorts>False", "<DccPorts>True").Replace("<DccPortsDebut>0", "<DccPortsDebut>5100").Replace("<DccPortsFin>0", "<DccPortsFin>5110")
                 .Replace("<Serveurs />", "<Serveurs><Serveur><Nom>Local</Nom><Adresse>" + ADRESSE + "</Adresse><Id>j2nick</Id></Serveur></Serveurs>")
-                .Replace("<Plugins />", "<Plugins><Entry><File>" + Path.Combine(Bin, "IrChat.Utilitaires.dll")
-                    + "</File><Class>IrChat.Utilitaires.Divers</Class><Nom>Divers</Nom></Entry></Plugins>"));
+                .Replace("<Plugins />", "<Plugins>" + Plugin("Divers") + Plugin("InfoPc") + Plugin("Crc32") + Plugin("DynamicLink") + "</Plugins>"));
+            File.WriteAllText("DynamicLink.config", "<root><Nouvelles><lien><nom>Local</nom><url>" + FLUX + "</url></lien></Nouvelles></root>");
+            ServirFlux();
 
             Principal.InitOptions();
             ManualResetEvent pret = new ManualResetEvent(false);
@@ -53,6 +55,36 @@ namespace IrChat.Tests
         }
 
         #region Outils
+        private static string Plugin(string Classe)
+        {
+            return "<Entry><File>" + Path.Combine(Bin, "IrChat.Utilitaires.dll") + "</File><Class>IrChat.Utilitaires."
+                + Classe + "</Class><Nom>" + Classe + "</Nom></Entry>";
+        }
+
+        /// <summary>
+        /// Flux RSS 2.0 servi depuis cette machine pour DynamicLink.
+        /// </summary>
+        private static void ServirFlux()
+        {
+            System.Net.HttpListener http = new System.Net.HttpListener();
+            http.Prefixes.Add("http://127.0.0.1:8765/");
+            http.Start();
+            Thread th = new Thread(delegate()
+            {
+                while (true)
+                {
+                    System.Net.HttpListenerContext ctx = http.GetContext();
+                    byte[] rss = System.Text.Encoding.ASCII.GetBytes("<?xml version=\"1.0\"?><rss version=\"2.0\"><channel><title>Essai</title>"
+                        + "<item><title>Premier article</title><link>http://127.0.0.1:8765/1</link></item>"
+                        + "<item><title>Second article</title><link>http://127.0.0.1:8765/2</link></item></channel></rss>");
+                    ctx.Response.OutputStream.Write(rss, 0, rss.Length);
+                    ctx.Response.Close();
+                }
+            });
+            th.IsBackground = true;
+            th.Start();
+        }
+
         public static void Ui(MethodInvoker Action)
         {
             Principal.Instance.Invoke(Action);

@@ -298,7 +298,7 @@ namespace IrChat.Utilitaires
         /// Config path is the executable's folder plus the file name; DynamicLinkOptions builds the
         /// same path and both must stay equal.
         /// </summary>
-        string _file = Application.ExecutablePath.Substring(0, Application.ExecutablePath.LastIndexOf("\\") + 1) + "DynamicLink.config";
+        string _file = Path.GetFullPath(Application.ExecutablePath.Substring(0, Application.ExecutablePath.LastIndexOf("\\") + 1) + "DynamicLink.config");
 
         /// <summary>
         /// Refresh period in milliseconds; 60000 is one minute.

@@ -421,7 +421,7 @@ namespace IrChat.Utilitaires
         #region Membres
         private System.ComponentModel.IContainer components;
         private XmlDocument _xd = new XmlDocument();
-        string _file = Application.ExecutablePath.Substring(0, Application.ExecutablePath.LastIndexOf("\\") + 1) + "DynamicLink.config";
+        string _file = Path.GetFullPath(Application.ExecutablePath.Substring(0, Application.ExecutablePath.LastIndexOf("\\") + 1) + "DynamicLink.config");
 
         private System.Windows.Forms.Button button3;
         private System.Windows.Forms.Button button2;

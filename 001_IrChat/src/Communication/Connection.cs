@@ -326,6 +326,7 @@ namespace IrChat.Communication
                     _client = new NormalTcpClient(_encoding);
 
                 _client.OnReadLine += new IncomingDataEventHandler(ReadLine);
+                _client.OnError += new ClientErrorEventHandler(GestionErreur);
                 _client.Connect(_reseau, _port);
                 string ip = _client.EndPoint.Address.ToString();
                 _host = System.Net.Dns.GetHostEntry(ip).HostName;
@@ -339,7 +340,6 @@ namespace IrChat.Communication
                 _pth.IsBackground = true;
                 _pth.Start();
 
-                _client.OnError += new ClientErrorEventHandler(GestionErreur);
                 if (OnConnected != null) OnConnected(this, _reseau);
 
                 External.Instance.FireConnected(_reseau, _port, _server.Identifiant);

@@ -78,7 +78,7 @@ namespace IrChat.Interface
             Text = "IrChat";
 
             ListeServeurs();
-            ChargerPlugins();
+            Load += delegate { ChargerPlugins(); };
             FormClosing += Fermeture;
         }
         #endregion

@@ -1,0 +1,58 @@
+using System;
+using System.IO;
+using System.Net.Sockets;
+using NUnit.Framework;
+using IrChat.Communication;
+
+namespace IrChat.Tests
+{
+    [TestFixture]
+    public class ConnexionTests : Essai
+    {
+        [Test]
+        public void J3_ConnexionTlsAvecUnCertificatReconnu()
+        {
+            Programme.Ui(delegate { IrChat.Interface.Principal.Instance.Connecter("localhost:+6697", "j3nick"); });
+            Serveur s = IrChat.Interface.Principal.Serveurs["localhost:6697:j3nick"];
+            Assert.IsTrue(Programme.AttendreTexte(s.Channels["$tatus"], "Bienvenue sur le serveur IRC local d'IrChat en TLS"));
+            IrChat.Interface.Channel ch = Programme.Rejoindre(s, "#j3");
+            Assert.IsTrue(Programme.AttendreTexte(ch, "Vous venez de rejoindre le channel #j3"));
+        }
+
+        [Test]
+        public void J3_UnCertificatNonReconnuEstRefuse()
+        {
+            Programme.Ui(delegate { IrChat.Interface.Principal.Instance.Connecter("localhost:+6698", "j3refus"); });
+            Serveur s = IrChat.Interface.Principal.Serveurs["localhost:6698:j3refus"];
+            Assert.IsTrue(Programme.AttendreTexte(s.Channels["$tatus"], "Autentification echouée."));
+            Assert.IsFalse(s.Registered);
+        }
+
+        [Test]
+        public void J5_LIdentRepondAuServeur()
+        {
+            Serveur s = Programme.Connecter("j5nick");
+            Assert.IsTrue(Programme.Attendre(delegate { return s.Connection.Host == "localhost"; }));
+            Assert.AreEqual(Environment.UserName, s.Connection.Ident);
+        }
+
+        [Test]
+        public void IdentdRepondUneFoisEtRefuseUnSecondLancement()
+        {
+            Assert.IsTrue(Programme.Attendre(delegate { return Identd.Instance.RunIdent("UNIX", "bob"); }));
+            Assert.IsFalse(Identd.Instance.RunIdent("UNIX", "alice"));
+            using (TcpClient tcp = new TcpClient())
+            {
+                Assert.IsTrue(Programme.Attendre(delegate
+                {
+                    try { tcp.Connect("127.0.0.1", 113); return true; }
+                    catch (SocketException) { return false; }
+                }));
+                StreamWriter w = new StreamWriter(tcp.GetStream());
+                w.WriteLine("6667, 50000");
+                w.Flush();
+                Assert.AreEqual("6667, 50000 : USERID : UNIX : bob", new StreamReader(tcp.GetStream()).ReadLine());
+            }
+        }
+    }
+}
