@@ -14,6 +14,7 @@ namespace IrChat.Tests
         {
             Programme.Ui(delegate { IrChat.Interface.Principal.Instance.Connecter("localhost:+6697", "j3nick"); });
             Serveur s = IrChat.Interface.Principal.Serveurs["localhost:6697:j3nick"];
+            Assert.IsTrue(Programme.Attendre(delegate { return s.Registered; }, 40), Programme.Texte(s.Channels["$tatus"]));
             Assert.IsTrue(Programme.AttendreTexte(s.Channels["$tatus"], "Bienvenue sur le serveur IRC local d'IrChat en TLS"));
             IrChat.Interface.Channel ch = Programme.Rejoindre(s, "#j3");
             Assert.IsTrue(Programme.AttendreTexte(ch, "Vous venez de rejoindre le channel #j3"));

@@ -180,7 +180,11 @@ namespace IrChat.Tests
         internal static Channel Rejoindre(Serveur S, string Chan)
         {
             S.Commandes.Join(Chan);
-            Assert.IsTrue(Attendre(delegate { return S.Channels.ContainsKey(Chan) && S.Channels[Chan].Users.ContainsKey(S.Connection.Nick); }));
+            Assert.IsTrue(Attendre(delegate
+            {
+                Channel ch;
+                return S.Channels.TryGetValue(Chan, out ch) && ch.Users.ContainsKey(S.Connection.Nick);
+            }));
             return S.Channels[Chan];
         }
         #endregion
