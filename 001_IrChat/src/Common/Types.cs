@@ -35,7 +35,7 @@ namespace IrChat.Common
     }
 
     /// <summary>
-    /// Les 16 couleurs IRC (codes 0 ŕ 15), nommées comme les couleurs de System.Drawing.
+    /// Les 16 couleurs IRC (codes 0 à 15), nommées comme les couleurs de System.Drawing.
     /// </summary>
     enum WriteColors
     {

@@ -97,14 +97,15 @@ namespace IrChat.Config
             rbCtcp2.Checked = Messages.StatusAndChannelCtcp;
             rbCtcp1.Checked = !Messages.StatusAndChannelCtcp;
 
+            ComboBox[] messages = CouleursMessages(), apparences = CouleursApparence();
             for (int i = 0; i < _messagecolors.Length; i++)
-                CouleursMessages()[i].SelectedIndex = int.Parse((string)typeof(MessageColor).GetProperty(_messagecolors[i]).GetValue(null, null));
+                messages[i].SelectedIndex = int.Parse((string)typeof(MessageColor).GetProperty(_messagecolors[i]).GetValue(null, null));
             for (int i = 0; i < _apparences.Length; i++)
             {
                 foreach (string nom in Enum.GetNames(typeof(KnownColor)))
                     if (!Color.FromName(nom).IsSystemColor)
-                        CouleursApparence()[i].Items.Add(nom);
-                CouleursApparence()[i].SelectedItem = ((Color)typeof(Apparence).GetProperty(_apparences[i]).GetValue(null, null)).Name;
+                        apparences[i].Items.Add(nom);
+                apparences[i].SelectedItem = ((Color)typeof(Apparence).GetProperty(_apparences[i]).GetValue(null, null)).Name;
             }
         }
 
@@ -130,12 +131,13 @@ namespace IrChat.Config
             Messages.StatusAndChannelNotice = rbNotice2.Checked;
             Messages.StatusAndChannelCtcp = rbCtcp2.Checked;
 
+            ComboBox[] messages = CouleursMessages(), apparences = CouleursApparence();
             for (int i = 0; i < _messagecolors.Length; i++)
-                if (CouleursMessages()[i].SelectedIndex >= 0)
-                    typeof(MessageColor).GetProperty(_messagecolors[i]).SetValue(null, CouleursMessages()[i].SelectedIndex.ToString(), null);
+                if (messages[i].SelectedIndex >= 0)
+                    typeof(MessageColor).GetProperty(_messagecolors[i]).SetValue(null, messages[i].SelectedIndex.ToString(), null);
             for (int i = 0; i < _apparences.Length; i++)
-                if (CouleursApparence()[i].SelectedItem != null)
-                    typeof(Apparence).GetProperty(_apparences[i]).SetValue(null, Color.FromName((string)CouleursApparence()[i].SelectedItem), null);
+                if (apparences[i].SelectedItem != null)
+                    typeof(Apparence).GetProperty(_apparences[i]).SetValue(null, Color.FromName((string)apparences[i].SelectedItem), null);
 
             XmlDocument xd = ChargerConfig();
             XmlNode xn = Section(xd, "General");

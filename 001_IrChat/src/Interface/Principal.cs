@@ -319,8 +319,9 @@ namespace IrChat.Interface
 
         public void ActiveWriteLine(string Message)
         {
-            if (GetActive() != null)
-                GetActive().WriteLine(Message);
+            Channel actif = GetActive();
+            if (actif != null)
+                actif.WriteLine(Message);
         }
 
         /// <summary>
