@@ -6,7 +6,9 @@ d=/tmp/irchat-tls
 mkdir -p $d
 cd "$(dirname "$0")"
 for n in localhost refus; do
-  openssl req -x509 -newkey rsa:2048 -nodes -days 2 -subj "/CN=localhost" \
+  # A subject of its own each time, so that a certificate left in Mono's store by an earlier
+  # run is never taken for this one; the host name is in subjectAltName.
+  openssl req -x509 -newkey rsa:2048 -nodes -days 2 -subj "/O=IrChat $n $(date +%s%N)/CN=localhost" \
     -addext "subjectAltName=DNS:localhost" -keyout $d/$n.key -out $d/$n.crt 2>/dev/null
 done
 chmod 644 $d/*.key
