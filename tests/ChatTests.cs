@@ -85,7 +85,7 @@ namespace IrChat.Tests
                 autre.Envoyer("JOIN #j9");
                 Programme.Taper(ch, "bonjour \u00034rouge", Keys.Return);
                 Assert.IsNotNull(autre.Attendre("PRIVMSG #j9 :bonjour \u00034rouge"));
-                Assert.IsTrue(Programme.AttendreTexte(ch, "<j9nick> bonjour rouge"));
+                Assert.IsTrue(Programme.AttendreTexte(ch, "(j9nick) bonjour rouge"));
 
                 RichTextBox rtb = (RichTextBox)ch.Controls[0].Controls["ircChat"];
                 Color c = Color.Empty;
@@ -118,12 +118,12 @@ namespace IrChat.Tests
                 External.Instance.Invite += h;
                 autre.Envoyer("JOIN #j10");
                 autre.Envoyer("PRIVMSG #j10 :J'ai 100 pommes");
-                Assert.IsTrue(Programme.AttendreTexte(ch, "<j10autre> J'ai 100 pommes"));
+                Assert.IsTrue(Programme.AttendreTexte(ch, "(j10autre) J'ai 100 pommes"));
                 autre.Envoyer("PRIVMSG #j10 :\u0001ACTION danse\u0001");
                 Assert.IsTrue(Programme.AttendreTexte(ch, "*j10autre danse"));
                 autre.Envoyer("PRIVMSG j10nick :en prive");
                 Assert.IsTrue(Programme.Attendre(delegate { return s.Channels.ContainsKey("j10autre"); }));
-                Assert.IsTrue(Programme.AttendreTexte(s.Channels["j10autre"], "<j10autre> en prive"));
+                Assert.IsTrue(Programme.AttendreTexte(s.Channels["j10autre"], "(j10autre) en prive"));
                 Programme.Ui(delegate { s.TabControl.SelectedTab = ch; });
                 autre.Envoyer("NOTICE j10nick :une notice");
                 autre.Envoyer("JOIN #j10b");

@@ -29,10 +29,30 @@ namespace IrChat.Tests
                 Serveur s = Programme.Connecter("j14nick");
                 Channel ch = Programme.Rejoindre(s, "#j14");
                 ListView lv = ((ChannelControl)ch.Controls[0]).ircNicklist;
+                autre.Envoyer("PRIVMSG #j14 :viens sur #j14b");
+                Assert.IsTrue(Programme.AttendreTexte(ch, "#j14b"));
+                DoubleClicTexte(ch, "j14autre)");
+                Assert.IsTrue(s.Channels.ContainsKey("j14autre"));
+                DoubleClicTexte(ch, "#j14b");
+                Assert.IsTrue(Programme.Attendre(delegate { return s.Channels.ContainsKey("#j14b"); }));
+
+                Programme.Ui(delegate { s.Channels["j14autre"].Fermeture(); });
+                Assert.IsFalse(s.Channels.ContainsKey("j14autre"));
                 Programme.Ui(delegate { lv.Items[0].Selected = true; });
                 Appeler(ch, "DblClick", lv, null);
                 Assert.IsTrue(s.Channels.ContainsKey("j14autre"));
             }
+        }
+
+        private static void DoubleClicTexte(Channel Ch, string Mot)
+        {
+            Programme.Ui(delegate
+            {
+                RichTextBox rtb = (RichTextBox)Ch.Controls[0].Controls["ircChat"];
+                Point p = rtb.GetPositionFromCharIndex(rtb.Text.LastIndexOf(Mot) + 1);
+                Cursor.Position = rtb.PointToScreen(new Point(p.X + 2, p.Y + 4));
+            });
+            Appeler(Ch, "ChannelDblClick", null, null);
         }
 
         [Test]
@@ -121,25 +141,31 @@ namespace IrChat.Tests
         {
             Serveur s = Programme.Connecter("j15nick");
             Channel ch = Programme.Rejoindre(s, "#j15");
-            ChatTests2.Appeler(ch, "ChannelInfos");
-            Assert.IsTrue(Programme.AttendreTexte(ch, "Impossible d'obtenir les informations du channel"));
-            StringAssert.DoesNotContain("3Impossible", Programme.Texte(ch));
-
             using (ClientIrc autre = new ClientIrc("j15autre"))
             {
+                autre.Envoyer("PRIVMSG j15nick :salut");
+                Assert.IsTrue(Programme.Attendre(delegate { return s.Channels.ContainsKey("j15autre"); }));
+                Channel requete = s.Channels["j15autre"];
+                ChatTests2.Appeler(requete, "ChannelInfos");
+                Assert.IsTrue(Programme.AttendreTexte(requete, "Impossible d'obtenir les informations du channel"));
+                StringAssert.DoesNotContain("3Impossible", Programme.Texte(requete));
+
+                ChatTests2.Appeler(ch, "ChannelInfos");
+                Form infos = Infos();
+                infos.Invoke(new MethodInvoker(delegate
+                {
+                    Assert.AreEqual("", infos.Controls["tbTopic"].Text);
+                    infos.Close();
+                }));
+                Assert.IsTrue(Programme.Attendre(delegate { return infos.IsDisposed; }));
+
                 autre.Envoyer("JOIN #j15");
                 ch.Commandes.Topic("Ancien sujet");
                 ch.Commandes.Mode("+s");
                 ch.Commandes.Mode("+b", "*!*@banni");
                 Assert.IsTrue(Programme.AttendreTexte(ch, "a mis les modes +b"));
                 ChatTests2.Appeler(ch, "ChannelInfos");
-                Form infos = null;
-                Assert.IsTrue(Programme.Attendre(delegate
-                {
-                    foreach (Form f in Application.OpenForms)
-                        if (f is ChanInfos) infos = f;
-                    return infos != null;
-                }));
+                infos = Infos();
                 infos.Invoke(new MethodInvoker(delegate
                 {
                     Assert.AreEqual("Ancien sujet", infos.Controls["tbTopic"].Text);
@@ -152,6 +178,18 @@ namespace IrChat.Tests
                 Assert.IsNotNull(autre.Attendre("TOPIC #j15 :Nouveau sujet"));
                 Assert.IsNotNull(autre.Attendre("MODE #j15 +m"));
             }
+        }
+
+        private static Form Infos()
+        {
+            Form infos = null;
+            Assert.IsTrue(Programme.Attendre(delegate
+            {
+                foreach (Form f in Application.OpenForms)
+                    if (f is ChanInfos) infos = f;
+                return infos != null;
+            }));
+            return infos;
         }
 
     }

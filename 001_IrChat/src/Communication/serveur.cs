@@ -636,6 +636,14 @@ namespace IrChat.Communication
                         this._channels["$tatus"].WriteLine("Modes " + Parametre.Split(" ".ToCharArray(), 2)[1]);
                     }
                     break;
+                // 331 := Pas de topic
+                case "331":
+                    if (ChanInfoDmd)
+                    {
+                        ChanInfoTopic = string.Empty;
+                        ChanInfoEvt.Set();
+                    }
+                    break;
                 // 332 := Topic du Channel
                 case "332":
                     string Topic = Parametre.Split(" ".ToCharArray(), 3)[2].Substring(1);

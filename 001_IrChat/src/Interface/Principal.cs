@@ -21,8 +21,8 @@ namespace IrChat.Interface
     internal class Principal : Form
     {
         #region Constantes
-        public const string BeforeNick = "<";
-        public const string AfterNick = ">";
+        public const string BeforeNick = "(";
+        public const string AfterNick = ")";
         #endregion
 
         #region Variables
