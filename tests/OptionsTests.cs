@@ -207,6 +207,34 @@ namespace IrChat.Tests
         }
 
         [Test]
+        public void J27_PluginsAjouterRefuserSupprimer()
+        {
+            Options o = Ouvrir();
+            ListView lv = Controle<ListView>(o, "lvPlugin");
+            Dans(o, delegate
+            {
+                Controle<TabControl>(o, "tabctrl").SelectedIndex = 3;
+                lv.Items[2].Selected = true;
+                Controle<Button>(o, "btnPdelete").PerformClick();
+            });
+            Assert.AreEqual(3, lv.Items.Count);
+            StringAssert.DoesNotContain("Utilitaires.Crc32", File.ReadAllText("IrChat.config"));
+
+            for (int i = 0; i < 2; i++)
+            {
+                o.BeginInvoke(new MethodInvoker(Controle<Button>(o, "btnPadd").PerformClick));
+                Programme.ChoisirFichier(Path.Combine(Programme.Bin, "IrChat.Utilitaires.dll"));
+                Dans(o, delegate { Assert.AreEqual(4, lv.Items.Count); });
+            }
+            StringAssert.Contains("<Class>IrChat.Utilitaires.Crc32</Class>", File.ReadAllText("IrChat.config"));
+
+            o.BeginInvoke(new MethodInvoker(Controle<Button>(o, "btnPadd").PerformClick));
+            Programme.ChoisirFichier(Path.Combine(Programme.Dossier, "DynamicLink.config"));
+            Assert.AreEqual("Le fichier choisi n'est pas un assembly .NET valide.", Programme.FermerMessageBox());
+            Dans(o, delegate { Assert.AreEqual(4, lv.Items.Count); });
+        }
+
+        [Test]
         public void J28_CouleursParIndex()
         {
             Options o = Ouvrir();

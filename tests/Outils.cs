@@ -134,6 +134,28 @@ namespace IrChat.Tests
             return texte;
         }
 
+        /// <summary>
+        /// Attend la boîte d'ouverture de fichier de Mono, y tape un chemin et clique sur Ouvrir.
+        /// </summary>
+        public static void ChoisirFichier(string Chemin)
+        {
+            Form f = null;
+            Assert.IsTrue(Attendre(delegate
+            {
+                foreach (Form o in Application.OpenForms)
+                    if (o.GetType().Name == "DialogForm" && o.Visible)
+                        f = o;
+                return f != null;
+            }));
+            f.Invoke(new MethodInvoker(delegate
+            {
+                System.Reflection.BindingFlags prive = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+                object dialogue = f.GetType().GetField("owner", prive).GetValue(f);
+                ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", prive).GetValue(dialogue)).Text = Chemin;
+                ((Button)typeof(FileDialog).GetField("openSaveButton", prive).GetValue(dialogue)).PerformClick();
+            }));
+        }
+
         public static bool Attendre(Func<bool> Condition)
         {
             return Attendre(Condition, 20);
