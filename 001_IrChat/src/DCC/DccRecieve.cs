@@ -114,7 +114,15 @@ namespace IrChat.DCC
 
             Socket tsck = (Socket)Result.AsyncState;
 
-            if (tsck.Handle.ToInt32() == -1)
+            try
+            {
+                tsck.EndConnect(Result);
+            }
+            catch (SocketException)
+            {
+            }
+
+            if (tsck.Handle.ToInt32() == -1 || !tsck.Connected)
             {
                 etat = EtatDccTransfert.Erreur;
                 OnChangementEtat(new DccTransfertEventArgs(this, Commun.GetResString("DccTransfert.ErreurConnection"), etat, 0));
@@ -122,8 +130,6 @@ namespace IrChat.DCC
                 _sck = null;
                 return;
             }
-
-            tsck.EndConnect(Result);
 
             FileStream fs = new FileStream(Path.Combine(General.DccDirectory, file), FileMode.Create);
 
