@@ -139,6 +139,7 @@ namespace IrChat.Tests
         [Test]
         public void J15_InformationsDuChannelEtExpiration()
         {
+            Programme.FermerServeurs();
             Serveur s = Programme.Connecter("j15nick");
             Channel ch = Programme.Rejoindre(s, "#j15");
             using (ClientIrc autre = new ClientIrc("j15autre"))

@@ -56,23 +56,6 @@ namespace IrChat.Tests
             Assert.IsTrue(Programme.Attendre(delegate { return O.IsDisposed; }));
         }
 
-        private static void RepondreInputBox(string Texte)
-        {
-            Form ib = null;
-            Assert.IsTrue(Programme.Attendre(delegate
-            {
-                foreach (Form f in Application.OpenForms)
-                    if (f is InputBox && f.Visible) ib = f;
-                return ib != null;
-            }));
-            ib.Invoke(new MethodInvoker(delegate
-            {
-                ib.Controls[1].Text = Texte;
-                ((Button)ib.AcceptButton).PerformClick();
-            }));
-            Programme.Attendre(delegate { return !ib.Visible; });
-        }
-
         [Test]
         public void J23_ValiderEnregistreEtAppliqueAnnulerAbandonne()
         {
@@ -146,15 +129,15 @@ namespace IrChat.Tests
             ListView lv = Controle<ListView>(o, "lvServeurs");
             int avant = lv.Items.Count;
             o.BeginInvoke(new MethodInvoker(delegate { typeof(Options).GetMethod("AjouterServeur", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, new object[] { null, null }); }));
-            RepondreInputBox("Essai");
-            RepondreInputBox("127.0.0.1:6667");
-            RepondreInputBox("j25nick");
+            Programme.RepondreInputBox("Essai");
+            Programme.RepondreInputBox("127.0.0.1:6667");
+            Programme.RepondreInputBox("j25nick");
             Assert.IsTrue(Programme.Attendre(delegate { return lv.Items.Count == avant + 1; }));
             Dans(o, delegate { Controle<TabControl>(o, "tabctrl").SelectedIndex = 1; lv.Items[avant].Selected = true; });
             o.BeginInvoke(new MethodInvoker(delegate { typeof(Options).GetMethod("EditerServeur", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, new object[] { null, null }); }));
-            RepondreInputBox("Essai2");
-            RepondreInputBox("127.0.0.1:6667");
-            RepondreInputBox("j25nick");
+            Programme.RepondreInputBox("Essai2");
+            Programme.RepondreInputBox("127.0.0.1:6667");
+            Programme.RepondreInputBox("j25nick");
             Valider(o);
             ToolStripMenuItem menu = (ToolStripMenuItem)Principal.Instance.MainMenuStrip.Items[1];
             Assert.IsTrue(Programme.Attendre(delegate { return menu.DropDownItems.Count == avant + 1; }));

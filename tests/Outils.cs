@@ -131,7 +131,25 @@ namespace IrChat.Tests
                         return;
                     }
             }));
+            Attendre(delegate { return !f.Visible; });
             return texte;
+        }
+
+        public static void RepondreInputBox(string Texte)
+        {
+            Form ib = null;
+            Assert.IsTrue(Attendre(delegate
+            {
+                foreach (Form f in Application.OpenForms)
+                    if (f is IrChat.Common.InputBox && f.Visible) ib = f;
+                return ib != null;
+            }));
+            ib.Invoke(new MethodInvoker(delegate
+            {
+                ib.Controls[1].Text = Texte;
+                ((Button)ib.AcceptButton).PerformClick();
+            }));
+            Attendre(delegate { return !ib.Visible; });
         }
 
         /// <summary>
@@ -197,6 +215,16 @@ namespace IrChat.Tests
             Serveur s = Principal.Serveurs["127.0.0.1:6667:" + Nick];
             Assert.IsTrue(Attendre(delegate { return s.Registered; }), "Pas de bienvenue pour " + Nick);
             return s;
+        }
+
+        /// <summary>
+        /// Sous Mono, la fenêtre principale peut se bloquer si un serveur y écrit pendant qu'une
+        /// boîte tourne sur un autre thread : les tests de ces boîtes ferment d'abord les serveurs.
+        /// </summary>
+        internal static void FermerServeurs()
+        {
+            foreach (string id in new List<string>(Principal.Serveurs.Keys))
+                Ui(delegate { Principal.Instance.DeconnecterServeur(id, true); });
         }
 
         internal static Channel Rejoindre(Serveur S, string Chan)

@@ -1,8 +1,12 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using NUnit.Framework;
 using IrChat.Communication;
 using IrChat.Interface;
+using IrChat.Utilitaires;
 
 namespace IrChat.Tests
 {
@@ -113,6 +117,108 @@ namespace IrChat.Tests
             Assert.AreEqual("local", lien.Text);
             Assert.AreEqual("Premier article", lien.DropDownItems[0].Text);
             Assert.AreEqual("Options", dl.DropDownItems[0].Text);
+
+            File.WriteAllText("navigateur.sh", "echo \"$1\" > " + Path.Combine(Programme.Dossier, "ouvert.txt"));
+            Environment.SetEnvironmentVariable("BROWSER", "sh " + Path.Combine(Programme.Dossier, "navigateur.sh"));
+            Exception erreur = null;
+            try
+            {
+                Programme.Ui(delegate { lien.DropDownItems[0].PerformClick(); });
+            }
+            catch (Exception e)
+            {
+                erreur = e;
+            }
+            // Mono 6.8 trouve xdg-open mais ne le lance pas : Process.Start lève alors une Win32Exception.
+            Assert.IsTrue(erreur != null ? erreur.ToString().Contains("System.Diagnostics.Process.Start")
+                : Programme.Attendre(delegate { return File.Exists("ouvert.txt") && File.ReadAllText("ouvert.txt") == "http://127.0.0.1:8765/1\n"; }));
+        }
+    }
+
+    /// <summary>
+    /// Passe après les autres : Crc32 et les options de DynamicLink ouvrent leur boîte sur un
+    /// thread à eux.
+    /// </summary>
+    [TestFixture]
+    public class ZPluginsDialoguesTests : Essai
+    {
+        private static ToolStripMenuItem Plugin(int Index)
+        {
+            return (ToolStripMenuItem)((ToolStripMenuItem)Principal.Instance.MainMenuStrip.Items[2]).DropDownItems[Index];
+        }
+
+        [Test]
+        public void J33_Crc32DuFichierChoisi()
+        {
+            // Le premier rafraîchissement de DynamicLink passe par la fenêtre principale : on
+            // l'attend avant d'ouvrir la boîte de Crc32 sur son thread.
+            Assert.IsTrue(Programme.Attendre(delegate { return Plugin(2).DropDownItems.Count > 2 && ((ToolStripMenuItem)Plugin(2).DropDownItems[2]).DropDownItems.Count > 0; }));
+            Programme.FermerServeurs();
+            Serveur s = Programme.Connecter("j33nick");
+            Assert.IsTrue(Programme.AttendreTexte(s.Channels["$tatus"], "End of WHOIS list"));
+            File.WriteAllText("crc.txt", "123456789");
+            Programme.Ui(delegate { Plugin(1).PerformClick(); Plugin(1).PerformClick(); });
+            Assert.IsTrue(Programme.AttendreTexte(s.Channels["$tatus"], "Calcul de Crc32 déjà en cours."));
+            Programme.ChoisirFichier(Path.Combine(Programme.Dossier, "crc.txt"));
+            Assert.IsTrue(Programme.AttendreTexte(s.Channels["$tatus"], "Le Crc32 du fichier est : CBF43926"));
+        }
+
+        [Test]
+        public void J34_OptionsDeDynamicLink()
+        {
+            Programme.FermerServeurs();
+            Programme.Ui(delegate { Plugin(2).DropDownItems[0].PerformClick(); });
+            DynamicLinkOptions o = null;
+            Assert.IsTrue(Programme.Attendre(delegate
+            {
+                foreach (Form f in Application.OpenForms)
+                    if (f is DynamicLinkOptions && f.Visible) o = (DynamicLinkOptions)f;
+                return o != null;
+            }));
+            Assert.IsNotNull(o.Icon);
+            TreeView tv = (TreeView)o.Controls["TV"];
+            Cliquer(o, o.Controls["button1"], "Options");
+            Assert.AreEqual("Impossible de donner ce nom à une catégorie.", Programme.FermerMessageBox());
+            Cliquer(o, o.Controls["button1"], "Nouvelles");
+            Assert.AreEqual("Cette catégorie existe déjà.", Programme.FermerMessageBox());
+            Cliquer(o, o.Controls["button1"], "Blogs");
+
+            TreeNode cat = null;
+            o.Invoke(new MethodInvoker(delegate
+            {
+                cat = tv.Nodes[1];
+                NodeLabelEditEventArgs e = new NodeLabelEditEventArgs(cat, "Journaux");
+                typeof(DynamicLinkOptions).GetMethod("AfterMessageEdit", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, new object[] { tv, e });
+                Assert.IsFalse(e.CancelEdit);
+                cat.Text = "Journaux";
+                tv.SelectedNode = cat;
+            }));
+            Cliquer(o, cat.ContextMenuStrip.Items[0], "Flux", Programme.FLUX);
+            Cliquer(o, cat.ContextMenuStrip.Items[0], "Flux");
+            Assert.AreEqual("Ce nom existe déjà.", Programme.FermerMessageBox());
+            Cliquer(o, cat.ContextMenuStrip.Items[0], "Autre", "http://127.0.0.1:8765/autre");
+            o.Invoke(new MethodInvoker(delegate { tv.SelectedNode = cat.Nodes[1]; }));
+            Cliquer(o, cat.Nodes[1].ContextMenuStrip.Items[0]);
+            Programme.FermerMessageBox();
+            Cliquer(o, o.Controls["button2"]);
+            Assert.IsTrue(Programme.Attendre(delegate { return o.IsDisposed; }));
+
+            System.Xml.XmlDocument xd = new System.Xml.XmlDocument();
+            xd.Load("DynamicLink.config");
+            Assert.AreEqual(Programme.FLUX, xd.SelectSingleNode("/root/Journaux/lien[nom='Flux']/url").InnerText);
+            Assert.AreEqual(1, xd.SelectNodes("/root/Journaux/lien").Count);
+            Assert.IsNull(xd.SelectSingleNode("/root/Blogs"));
+            Assert.IsTrue(Programme.Attendre(delegate { return Plugin(2).DropDownItems.Count == 4 && Plugin(2).DropDownItems[3].Text == "Journaux"; }));
+        }
+
+        /// <summary>
+        /// Clique dans la boîte de DynamicLink, puis répond aux InputBox qui s'ouvrent.
+        /// </summary>
+        private static void Cliquer(Form Dialogue, object Element, params string[] Reponses)
+        {
+            Dialogue.BeginInvoke(new MethodInvoker(Element is Button ? (MethodInvoker)((Button)Element).PerformClick : ((ToolStripItem)Element).PerformClick));
+            foreach (string r in Reponses)
+                Programme.RepondreInputBox(r);
         }
     }
 }

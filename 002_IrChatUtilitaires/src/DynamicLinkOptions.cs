@@ -138,7 +138,7 @@ namespace IrChat.Utilitaires
 
             // Duplicate names must be refused because the menu loader adds names to a
             // StringDictionary, which throws on duplicates.
-            if (_xn.SelectSingleNode(_nom) != null)
+            if (_xn.SelectSingleNode("lien[nom='" + _nom + "']") != null)
             {
                 MessageBox.Show("Ce nom existe déjà.");
                 return;
