@@ -197,9 +197,12 @@ namespace IrChat.Tests
             Cliquer(o, cat.ContextMenuStrip.Items[0], "Flux");
             Assert.AreEqual("Ce nom existe déjà.", Programme.FermerMessageBox());
             Cliquer(o, cat.ContextMenuStrip.Items[0], "Autre", "http://127.0.0.1:8765/autre");
+            Assert.IsTrue(Programme.Attendre(delegate { return cat.Nodes.Count == 2; }));
             o.Invoke(new MethodInvoker(delegate { tv.SelectedNode = cat.Nodes[1]; }));
             Cliquer(o, cat.Nodes[1].ContextMenuStrip.Items[0]);
-            Programme.FermerMessageBox();
+            Assert.AreEqual("Etes vous sur de vouloir supprimer ce lien ?", Programme.FermerMessageBox());
+            Assert.IsTrue(Programme.Attendre(delegate { return cat.Nodes.Count == 1; }));
+            o.Invoke(new MethodInvoker(delegate { }));
             Cliquer(o, o.Controls["button2"]);
             Assert.IsTrue(Programme.Attendre(delegate { return o.IsDisposed; }));
 

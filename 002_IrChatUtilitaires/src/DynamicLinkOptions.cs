@@ -192,7 +192,7 @@ namespace IrChat.Utilitaires
             string _cat = TV.SelectedNode.Parent.Text;
 
             // Tree and XML are matched by link name, which is unique within its category.
-            TV.Nodes.Remove(TV.SelectedNode);
+            TV.SelectedNode.Remove();
 
             XmlNode _xn = _xd.SelectSingleNode("/root/" + _cat);
             foreach (XmlNode _xn2 in _xn.ChildNodes)
