@@ -203,17 +203,18 @@ namespace IrChat.Tests
             Assert.AreEqual(3, lv.Items.Count);
             StringAssert.DoesNotContain("Utilitaires.Crc32", File.ReadAllText("IrChat.config"));
 
-            for (int i = 0; i < 2; i++)
-            {
-                o.BeginInvoke(new MethodInvoker(Controle<Button>(o, "btnPadd").PerformClick));
-                Programme.ChoisirFichier(Path.Combine(Programme.Bin, "IrChat.Utilitaires.dll"));
-                Dans(o, delegate { Assert.AreEqual(4, lv.Items.Count); });
-            }
+            o.BeginInvoke(new MethodInvoker(Controle<Button>(o, "btnPadd").PerformClick));
+            Programme.ChoisirFichier(Path.Combine(Programme.Bin, "IrChat.Utilitaires.dll"));
+            Assert.IsTrue(Programme.Attendre(delegate { return lv.Items.Count == 4; }));
             StringAssert.Contains("<Class>IrChat.Utilitaires.Crc32</Class>", File.ReadAllText("IrChat.config"));
 
             o.BeginInvoke(new MethodInvoker(Controle<Button>(o, "btnPadd").PerformClick));
+            Programme.ChoisirFichier(Path.Combine(Programme.Bin, "IrChat.Utilitaires.dll"));
+            o.BeginInvoke(new MethodInvoker(Controle<Button>(o, "btnPadd").PerformClick));
             Programme.ChoisirFichier(Path.Combine(Programme.Dossier, "DynamicLink.config"));
             Assert.AreEqual("Le fichier choisi n'est pas un assembly .NET valide.", Programme.FermerMessageBox());
+            // Les boîtes modales de Mono traitent encore un message après leur fermeture.
+            System.Threading.Thread.Sleep(1000);
             Dans(o, delegate { Assert.AreEqual(4, lv.Items.Count); });
         }
 

@@ -172,6 +172,7 @@ namespace IrChat.Tests
                 ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", prive).GetValue(dialogue)).Text = Chemin;
                 ((Button)typeof(FileDialog).GetField("openSaveButton", prive).GetValue(dialogue)).PerformClick();
             }));
+            Attendre(delegate { return !f.Visible; });
         }
 
         public static bool Attendre(Func<bool> Condition)
