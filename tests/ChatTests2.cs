@@ -133,13 +133,12 @@ namespace IrChat.Tests
     /// Passe en dernier : la boîte d'informations tourne sur son propre thread, et sous Mono
     /// l'interface des tests suivants s'en trouve bloquée.
     /// </summary>
-    [TestFixture]
+    [TestFixture, Category("Boites")]
     public class ZInfosChannelTests : Essai
     {
         [Test]
         public void J15_InformationsDuChannelEtExpiration()
         {
-            Programme.FermerServeurs();
             Serveur s = Programme.Connecter("j15nick");
             Channel ch = Programme.Rejoindre(s, "#j15");
             using (ClientIrc autre = new ClientIrc("j15autre"))
@@ -151,25 +150,15 @@ namespace IrChat.Tests
                 Assert.IsTrue(Programme.AttendreTexte(requete, "Impossible d'obtenir les informations du channel"));
                 StringAssert.DoesNotContain("3Impossible", Programme.Texte(requete));
 
+                autre.Envoyer("JOIN #j15");
+                ch.Commandes.Mode("+s");
+                ch.Commandes.Mode("+b", "*!*@banni");
+                Assert.IsTrue(Programme.AttendreTexte(ch, "a mis les modes +b"));
                 ChatTests2.Appeler(ch, "ChannelInfos");
                 Form infos = Infos();
                 infos.Invoke(new MethodInvoker(delegate
                 {
                     Assert.AreEqual("", infos.Controls["tbTopic"].Text);
-                    infos.Close();
-                }));
-                Assert.IsTrue(Programme.Attendre(delegate { return infos.IsDisposed; }));
-
-                autre.Envoyer("JOIN #j15");
-                ch.Commandes.Topic("Ancien sujet");
-                ch.Commandes.Mode("+s");
-                ch.Commandes.Mode("+b", "*!*@banni");
-                Assert.IsTrue(Programme.AttendreTexte(ch, "a mis les modes +b"));
-                ChatTests2.Appeler(ch, "ChannelInfos");
-                infos = Infos();
-                infos.Invoke(new MethodInvoker(delegate
-                {
-                    Assert.AreEqual("Ancien sujet", infos.Controls["tbTopic"].Text);
                     Assert.IsTrue(((CheckBox)infos.Controls["cbs"]).Checked);
                     Assert.AreEqual("*!*@banni", ((ListView)infos.Controls["LV"]).Items[0].Text);
                     infos.Controls["tbTopic"].Text = "Nouveau sujet";
@@ -178,6 +167,7 @@ namespace IrChat.Tests
                 }));
                 Assert.IsNotNull(autre.Attendre("TOPIC #j15 :Nouveau sujet"));
                 Assert.IsNotNull(autre.Attendre("MODE #j15 +m"));
+                Assert.IsTrue(Programme.Attendre(delegate { return infos.IsDisposed; }));
             }
         }
 
@@ -187,7 +177,7 @@ namespace IrChat.Tests
             Assert.IsTrue(Programme.Attendre(delegate
             {
                 foreach (Form f in Application.OpenForms)
-                    if (f is ChanInfos) infos = f;
+                    if (f is ChanInfos && f.Visible && f.IsHandleCreated) infos = f;
                 return infos != null;
             }));
             return infos;

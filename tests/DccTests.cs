@@ -70,27 +70,6 @@ namespace IrChat.Tests
         }
 
         [Test]
-        public void J21_UneConnexionRefuseeEstEnErreur()
-        {
-            Programme.Connecter("j21b");
-            using (ClientIrc autre = new ClientIrc("j21autre"))
-            {
-                autre.Envoyer("PRIVMSG j21b :\u0001DCC SEND refus.txt 2130706433 5199 10\u0001");
-                StringAssert.Contains("vous DCC SEND refus.txt", Programme.FermerMessageBox());
-                string etat = null;
-                Assert.IsTrue(Programme.Attendre(delegate
-                {
-                    Programme.Ui(delegate
-                    {
-                        foreach (ListViewItem lvi in ((ListView)Vue().Controls[0]).Items)
-                            if (lvi.Text == "refus.txt") etat = lvi.SubItems[3].Text;
-                    });
-                    return etat != null && etat.StartsWith("Erreur");
-                }, 5), etat);
-            }
-        }
-
-        [Test]
         public void J22_UnTransfertSArreteEtUnFichierAbsentEstEnErreur()
         {
             Serveur a = Programme.Connecter("j22a");

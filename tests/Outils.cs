@@ -226,6 +226,8 @@ namespace IrChat.Tests
         {
             foreach (string id in new List<string>(Principal.Serveurs.Keys))
                 Ui(delegate { Principal.Instance.DeconnecterServeur(id, true); });
+            // La fenêtre finit de se redessiner avant que la boîte ne s'ouvre.
+            Thread.Sleep(2000);
         }
 
         internal static Channel Rejoindre(Serveur S, string Chan)

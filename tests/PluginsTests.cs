@@ -139,7 +139,7 @@ namespace IrChat.Tests
     /// Passe après les autres : Crc32 et les options de DynamicLink ouvrent leur boîte sur un
     /// thread à eux.
     /// </summary>
-    [TestFixture]
+    [TestFixture, Category("Boites")]
     public class ZPluginsDialoguesTests : Essai
     {
         private static ToolStripMenuItem Plugin(int Index)
