@@ -92,4 +92,33 @@ namespace IrChat.Tests
             StringAssert.StartsWith("Erreur", Etat(absent.Index));
         }
     }
+
+    /// <summary>
+    /// Dans son propre processus : au bout de la suite complète, la réception reste parfois en
+    /// attente plus de 20 s sous Mono.
+    /// </summary>
+    [TestFixture, Category("Boites")]
+    public class ZDccRefusTests : Essai
+    {
+        [Test]
+        public void J21_UneConnexionRefuseeEstEnErreurSansAttendreLeDelai()
+        {
+            Programme.Connecter("j21b");
+            using (ClientIrc autre = new ClientIrc("j21autre"))
+            {
+                autre.Envoyer("PRIVMSG j21b :\u0001DCC SEND refus.txt 2130706433 5199 10\u0001");
+                StringAssert.Contains("vous DCC SEND refus.txt", Programme.FermerMessageBox());
+                string etat = null;
+                Assert.IsTrue(Programme.Attendre(delegate
+                {
+                    Programme.Ui(delegate
+                    {
+                        foreach (ListViewItem lvi in ((ListView)Principal.Instance.Controls.Find(IrChat.Common.Commun.DCC_TABNAME, true)[0].Controls[0]).Items)
+                            if (lvi.Text == "refus.txt") etat = lvi.SubItems[3].Text;
+                    });
+                    return etat != null && etat.StartsWith("Erreur");
+                }, 8), etat);
+            }
+        }
+    }
 }
