@@ -13,7 +13,7 @@ namespace IrChat.Tests
     [TestFixture]
     public class DccTests : Essai
     {
-        private static DccTransferts Vue()
+        internal static DccTransferts Vue()
         {
             return (DccTransferts)Principal.Instance.Controls.Find(IrChat.Common.Commun.DCC_TABNAME, true)[0];
         }
@@ -113,7 +113,7 @@ namespace IrChat.Tests
                 {
                     Programme.Ui(delegate
                     {
-                        foreach (ListViewItem lvi in ((ListView)Principal.Instance.Controls.Find(IrChat.Common.Commun.DCC_TABNAME, true)[0].Controls[0]).Items)
+                        foreach (ListViewItem lvi in ((ListView)DccTests.Vue().Controls[0]).Items)
                             if (lvi.Text == "refus.txt") etat = lvi.SubItems[3].Text;
                     });
                     return etat != null && etat.StartsWith("Erreur");
