@@ -13,7 +13,7 @@ namespace IrChat.Tests
     [TestFixture]
     public class DccTests : Essai
     {
-        internal static DccTransferts Vue()
+        private static DccTransferts Vue()
         {
             return (DccTransferts)Principal.Instance.Controls.Find(IrChat.Common.Commun.DCC_TABNAME, true)[0];
         }
@@ -91,15 +91,7 @@ namespace IrChat.Tests
             Assert.AreEqual(EtatDccTransfert.Erreur, absent.State);
             StringAssert.StartsWith("Erreur", Etat(absent.Index));
         }
-    }
 
-    /// <summary>
-    /// Dans son propre processus : au bout de la suite complète, la réception reste parfois en
-    /// attente plus de 20 s sous Mono.
-    /// </summary>
-    [TestFixture, Category("Boites")]
-    public class ZDccRefusTests : Essai
-    {
         [Test]
         public void J21_UneConnexionRefuseeEstEnErreurSansAttendreLeDelai()
         {
@@ -113,7 +105,7 @@ namespace IrChat.Tests
                 {
                     Programme.Ui(delegate
                     {
-                        foreach (ListViewItem lvi in ((ListView)DccTests.Vue().Controls[0]).Items)
+                        foreach (ListViewItem lvi in ((ListView)Vue().Controls[0]).Items)
                             if (lvi.Text == "refus.txt") etat = lvi.SubItems[3].Text;
                     });
                     return etat != null && etat.StartsWith("Erreur");

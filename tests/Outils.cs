@@ -28,6 +28,8 @@ namespace IrChat.Tests
             Dossier = Path.Combine(Path.GetTempPath(), "irchat-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Dossier);
             Environment.CurrentDirectory = Dossier;
+            // Le sélecteur de fichiers de Mono part du dernier dossier ou du Bureau : qu'il existe.
+            Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", Dossier);
             File.WriteAllText("IrChat.config", File.ReadAllText(Path.Combine(Bin, "IrChat.config"))
                 .Replace("<DccPorts>False", "<DccPorts>True").Replace("<DccPortsDebut>0", "<DccPortsDebut>5100").Replace("<DccPortsFin>0", "<DccPortsFin>5110")
                 .Replace("<Serveurs />", "<Serveurs><Serveur><Nom>Local</Nom><Adresse>" + ADRESSE + "</Adresse><Id>j2nick</Id></Serveur></Serveurs>")

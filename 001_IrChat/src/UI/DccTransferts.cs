@@ -43,6 +43,9 @@ namespace IrChat.UI
         /// </summary>
         public void Ajouter(IDccTransfert Transfert)
         {
+            // Abonné avant de lire l'état : un changement fait entre-temps n'est pas perdu.
+            Transfert.ChangementEtat += ChangementEtat;
+            Transfert.ChangementProgression += ChangementProgression;
             ListViewItem lvi = new ListViewItem(System.IO.Path.GetFileName(Transfert.Fichier));
             lvi.SubItems.Add(Transfert.Nickname);
             lvi.SubItems.Add(Transfert.Taille.ToString());
@@ -51,8 +54,6 @@ namespace IrChat.UI
             lvi.Tag = Transfert;
 
             Transfert.Index = lvTransferts.Items.Add(lvi).Index;
-            Transfert.ChangementEtat += ChangementEtat;
-            Transfert.ChangementProgression += ChangementProgression;
         }
 
         private void ChangementEtat(DccTransfertEventArgs e)
