@@ -1,5 +1,6 @@
 using System.Drawing;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using NUnit.Framework;
 using IrChat.Communication;
@@ -154,34 +155,38 @@ namespace IrChat.Tests
                 ch.Commandes.Mode("+s");
                 ch.Commandes.Mode("+b", "*!*@banni");
                 Assert.IsTrue(Programme.AttendreTexte(ch, "a mis les modes +b"));
+                // La fenêtre principale est tenue dès la fin des bans (368), avant que la boîte ne
+                // s'ouvre sur le thread des informations.
+                ManualResetEvent libre = null;
+                s.Connection.OnReadLine += delegate(object o, string l) { if (libre == null && l.Contains(" 368 ")) libre = Programme.Tenir(null); };
                 ChatTests2.Appeler(ch, "ChannelInfos");
-                Form infos = Infos();
-                infos.Invoke(new MethodInvoker(delegate
+                try
                 {
-                    Assert.AreEqual("", infos.Controls["tbTopic"].Text);
-                    Assert.IsTrue(((CheckBox)infos.Controls["cbs"]).Checked);
-                    Assert.AreEqual("*!*@banni", ((ListView)infos.Controls["LV"]).Items[0].Text);
-                    infos.Controls["tbTopic"].Text = "Nouveau sujet";
-                    ((CheckBox)infos.Controls["cbm"]).Checked = true;
-                    ((Button)infos.Controls["btnTopic"]).PerformClick();
-                }));
-                Assert.IsNotNull(autre.Attendre("TOPIC #j15 :Nouveau sujet"));
-                Assert.IsNotNull(autre.Attendre("MODE #j15 +m"));
-                Assert.IsTrue(Programme.Attendre(delegate { return infos.IsDisposed; }));
+                    Infos(autre);
+                }
+                finally
+                {
+                    if (libre != null)
+                        Programme.Lacher(libre);
+                }
             }
         }
 
-        private static Form Infos()
+        private static void Infos(ClientIrc autre)
         {
-            Form infos = null;
-            Assert.IsTrue(Programme.Attendre(delegate
+            Form infos = Programme.AttendreBoite("ChanInfos");
+            infos.Invoke(new MethodInvoker(delegate
             {
-                foreach (Form f in Application.OpenForms)
-                    if (f is ChanInfos && f.Visible && f.IsHandleCreated) infos = f;
-                return infos != null;
+                Assert.AreEqual("", infos.Controls["tbTopic"].Text);
+                Assert.IsTrue(((CheckBox)infos.Controls["cbs"]).Checked);
+                Assert.AreEqual("*!*@banni", ((ListView)infos.Controls["LV"]).Items[0].Text);
+                infos.Controls["tbTopic"].Text = "Nouveau sujet";
+                ((CheckBox)infos.Controls["cbm"]).Checked = true;
+                ((Button)infos.Controls["btnTopic"]).PerformClick();
             }));
-            return infos;
+            Assert.IsNotNull(autre.Attendre("TOPIC #j15 :Nouveau sujet"));
+            Assert.IsNotNull(autre.Attendre("MODE #j15 +m"));
+            Assert.IsTrue(Programme.Attendre(delegate { return infos.IsDisposed; }));
         }
-
     }
 }

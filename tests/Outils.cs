@@ -93,6 +93,51 @@ namespace IrChat.Tests
         }
 
         /// <summary>
+        /// Fait Avant sur le thread de la fenêtre principale, puis l'y tient jusqu'à Lacher. Sous
+        /// Mono, une boîte qui s'ouvre ou se ferme sur un autre thread pendant que la fenêtre
+        /// principale se peint fait planter X11 (curseur texte partagé, XDrawLine) ou le bloque.
+        /// </summary>
+        public static ManualResetEvent Tenir(MethodInvoker Avant)
+        {
+            ManualResetEvent tenu = new ManualResetEvent(false), libre = new ManualResetEvent(false);
+            Principal.Instance.BeginInvoke(new MethodInvoker(delegate
+            {
+                try
+                {
+                    if (Avant != null)
+                        Avant();
+                }
+                finally
+                {
+                    tenu.Set();
+                    libre.WaitOne();
+                }
+            }));
+            tenu.WaitOne();
+            return libre;
+        }
+
+        public static void Lacher(ManualResetEvent Libre)
+        {
+            // La boîte finit de rendre le curseur texte avant que la fenêtre ne se repeigne.
+            Thread.Sleep(500);
+            Libre.Set();
+        }
+
+        public static void Tenir(MethodInvoker Avant, MethodInvoker Pendant)
+        {
+            ManualResetEvent libre = Tenir(Avant);
+            try
+            {
+                Pendant();
+            }
+            finally
+            {
+                Lacher(libre);
+            }
+        }
+
+        /// <summary>
         /// Tape un texte dans la zone de commande d'un channel et appuie sur une touche.
         /// </summary>
         internal static void Taper(Channel Ch, string Texte, Keys Touche)
@@ -159,14 +204,7 @@ namespace IrChat.Tests
         /// </summary>
         public static void ChoisirFichier(string Chemin)
         {
-            Form f = null;
-            Assert.IsTrue(Attendre(delegate
-            {
-                foreach (Form o in Application.OpenForms)
-                    if (o.GetType().Name == "DialogForm" && o.Visible)
-                        f = o;
-                return f != null;
-            }));
+            Form f = AttendreBoite("DialogForm");
             f.Invoke(new MethodInvoker(delegate
             {
                 System.Reflection.BindingFlags prive = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
@@ -175,6 +213,19 @@ namespace IrChat.Tests
                 ((Button)typeof(FileDialog).GetField("openSaveButton", prive).GetValue(dialogue)).PerformClick();
             }));
             Attendre(delegate { return !f.Visible; });
+        }
+
+        internal static Form AttendreBoite(string Type)
+        {
+            Form f = null;
+            Assert.IsTrue(Attendre(delegate
+            {
+                foreach (Form o in Application.OpenForms)
+                    if (o.GetType().Name == Type && o.Visible && o.IsHandleCreated)
+                        f = o;
+                return f != null;
+            }));
+            return f;
         }
 
         public static bool Attendre(Func<bool> Condition)

@@ -156,25 +156,27 @@ namespace IrChat.Tests
             Programme.FermerServeurs();
             Serveur s = Programme.Connecter("j33nick");
             Assert.IsTrue(Programme.AttendreTexte(s.Channels["$tatus"], "End of WHOIS list"));
+            // Le second clic écrit pendant que la boîte s'ouvre : dans un channel presque vide, la
+            // fenêtre principale n'a pas à défiler.
+            Channel ch = Programme.Rejoindre(s, "#j33");
             File.WriteAllText("crc.txt", "123456789");
-            Programme.Ui(delegate { Plugin(1).PerformClick(); Plugin(1).PerformClick(); });
-            Assert.IsTrue(Programme.AttendreTexte(s.Channels["$tatus"], "Calcul de Crc32 déjà en cours."));
-            Programme.ChoisirFichier(Path.Combine(Programme.Dossier, "crc.txt"));
-            Assert.IsTrue(Programme.AttendreTexte(s.Channels["$tatus"], "Le Crc32 du fichier est : CBF43926"));
+            Programme.Tenir(delegate { Plugin(1).PerformClick(); Plugin(1).PerformClick(); },
+                delegate { Programme.ChoisirFichier(Path.Combine(Programme.Dossier, "crc.txt")); });
+            Assert.IsTrue(Programme.AttendreTexte(ch, "Calcul de Crc32 déjà en cours."));
+            Assert.IsTrue(Programme.AttendreTexte(ch, "Le Crc32 du fichier est : CBF43926"));
         }
 
         [Test]
         public void J34_OptionsDeDynamicLink()
         {
             Programme.FermerServeurs();
-            Programme.Ui(delegate { Plugin(2).DropDownItems[0].PerformClick(); });
-            DynamicLinkOptions o = null;
-            Assert.IsTrue(Programme.Attendre(delegate
-            {
-                foreach (Form f in Application.OpenForms)
-                    if (f is DynamicLinkOptions && f.Visible) o = (DynamicLinkOptions)f;
-                return o != null;
-            }));
+            Programme.Tenir(delegate { Plugin(2).DropDownItems[0].PerformClick(); }, delegate { Options(); });
+            Assert.IsTrue(Programme.Attendre(delegate { return Plugin(2).DropDownItems.Count == 4 && Plugin(2).DropDownItems[3].Text == "Journaux"; }));
+        }
+
+        private static void Options()
+        {
+            DynamicLinkOptions o = (DynamicLinkOptions)Programme.AttendreBoite("DynamicLinkOptions");
             Assert.IsNotNull(o.Icon);
             TreeView tv = (TreeView)o.Controls["TV"];
             Cliquer(o, o.Controls["button1"], "Options");
@@ -211,7 +213,6 @@ namespace IrChat.Tests
             Assert.AreEqual(Programme.FLUX, xd.SelectSingleNode("/root/Journaux/lien[nom='Flux']/url").InnerText);
             Assert.AreEqual(1, xd.SelectNodes("/root/Journaux/lien").Count);
             Assert.IsNull(xd.SelectSingleNode("/root/Blogs"));
-            Assert.IsTrue(Programme.Attendre(delegate { return Plugin(2).DropDownItems.Count == 4 && Plugin(2).DropDownItems[3].Text == "Journaux"; }));
         }
 
         /// <summary>
