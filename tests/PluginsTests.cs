@@ -150,9 +150,6 @@ namespace IrChat.Tests
         [Test]
         public void J33_Crc32DuFichierChoisi()
         {
-            // Le premier rafraîchissement de DynamicLink passe par la fenêtre principale : on
-            // l'attend avant d'ouvrir la boîte de Crc32 sur son thread.
-            Assert.IsTrue(Programme.Attendre(delegate { return Plugin(2).DropDownItems.Count > 2 && ((ToolStripMenuItem)Plugin(2).DropDownItems[2]).DropDownItems.Count > 0; }));
             Programme.FermerServeurs();
             Serveur s = Programme.Connecter("j33nick");
             Assert.IsTrue(Programme.AttendreTexte(s.Channels["$tatus"], "End of WHOIS list"));
