@@ -131,8 +131,8 @@ namespace IrChat.Tests
     }
 
     /// <summary>
-    /// Passe en dernier : la boîte d'informations tourne sur son propre thread, et sous Mono
-    /// l'interface des tests suivants s'en trouve bloquée.
+    /// Dans son propre processus : la boîte d'informations tourne sur son propre thread (voir
+    /// Programme.Tenir).
     /// </summary>
     [TestFixture, Category("Boites")]
     public class ZInfosChannelTests : Essai

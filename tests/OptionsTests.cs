@@ -206,6 +206,7 @@ namespace IrChat.Tests
             o.BeginInvoke(new MethodInvoker(Controle<Button>(o, "btnPadd").PerformClick));
             Programme.ChoisirFichier(Path.Combine(Programme.Bin, "IrChat.Utilitaires.dll"));
             Assert.IsTrue(Programme.Attendre(delegate { return lv.Items.Count == 4; }));
+            // L'ajout se termine sur le thread de la boîte avant la lecture d'IrChat.config.
             Dans(o, delegate { });
             StringAssert.Contains("<Class>IrChat.Utilitaires.Crc32</Class>", File.ReadAllText("IrChat.config"));
 

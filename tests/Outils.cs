@@ -271,18 +271,6 @@ namespace IrChat.Tests
             return s;
         }
 
-        /// <summary>
-        /// Sous Mono, la fenêtre principale peut se bloquer si un serveur y écrit pendant qu'une
-        /// boîte tourne sur un autre thread : les tests de ces boîtes ferment d'abord les serveurs.
-        /// </summary>
-        internal static void FermerServeurs()
-        {
-            foreach (string id in new List<string>(Principal.Serveurs.Keys))
-                Ui(delegate { Principal.Instance.DeconnecterServeur(id, true); });
-            // La fenêtre finit de se redessiner avant que la boîte ne s'ouvre.
-            Thread.Sleep(2000);
-        }
-
         internal static Channel Rejoindre(Serveur S, string Chan)
         {
             S.Commandes.Join(Chan);

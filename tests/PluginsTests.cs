@@ -136,8 +136,8 @@ namespace IrChat.Tests
     }
 
     /// <summary>
-    /// Passe après les autres : Crc32 et les options de DynamicLink ouvrent leur boîte sur un
-    /// thread à eux.
+    /// Dans leur propre processus : Crc32 et les options de DynamicLink ouvrent leur boîte sur un
+    /// thread à eux (voir Programme.Tenir).
     /// </summary>
     [TestFixture, Category("Boites")]
     public class ZPluginsDialoguesTests : Essai
@@ -150,7 +150,6 @@ namespace IrChat.Tests
         [Test]
         public void J33_Crc32DuFichierChoisi()
         {
-            Programme.FermerServeurs();
             Serveur s = Programme.Connecter("j33nick");
             Assert.IsTrue(Programme.AttendreTexte(s.Channels["$tatus"], "End of WHOIS list"));
             // Le second clic écrit pendant que la boîte s'ouvre : dans un channel presque vide, la
@@ -166,7 +165,6 @@ namespace IrChat.Tests
         [Test]
         public void J34_OptionsDeDynamicLink()
         {
-            Programme.FermerServeurs();
             Programme.Tenir(delegate { Plugin(2).DropDownItems[0].PerformClick(); }, delegate { Options(); });
             Assert.IsTrue(Programme.Attendre(delegate { return Plugin(2).DropDownItems.Count == 4 && Plugin(2).DropDownItems[3].Text == "Journaux"; }));
         }
