@@ -40,10 +40,18 @@ namespace IrChat.Tests
         [Test]
         public void J7_QuitPuisFermetureDuStatus()
         {
-            Serveur s = Programme.Connecter("j7nick");
             using (ClientIrc autre = new ClientIrc("j7autre"))
             {
-                Programme.Taper(s.Channels["$tatus"], "/quit", Keys.Return);
+                autre.Envoyer("JOIN #j7");
+                autre.Attendre("366");
+                Serveur s = Programme.Connecter("j7nick");
+                Serveur deux = Programme.Connecter("j7deux");
+                Channel ch = Programme.Rejoindre(s, "#j7");
+                Programme.Rejoindre(deux, "#j7");
+                Programme.Taper(ch, "/quit au revoir", Keys.Return);
+                StringAssert.StartsWith(":j7nick!", autre.Attendre("QUIT :\"au revoir\""));
+                Programme.Taper(deux.Channels["$tatus"], "/quit", Keys.Return);
+                StringAssert.StartsWith(":j7deux!", autre.Attendre("QUIT :\"IrChat - seulement pour les chats !\""));
                 Assert.IsTrue(Programme.AttendreTexte(s.Channels["$tatus"], "Déconnecté de 127.0.0.1"));
                 Assert.IsFalse(s.Connection.Connected);
 
@@ -205,15 +213,37 @@ namespace IrChat.Tests
             {
                 Serveur s = Programme.Connecter("j13nick");
                 Channel ch = Programme.Rejoindre(s, "#j13");
+                Channel autreCh = Programme.Rejoindre(s, "#j13b");
+                autre.Envoyer("JOIN #j13b");
                 autre.Envoyer("PRIVMSG j13nick :coucou");
                 Assert.IsTrue(Programme.Attendre(delegate { return s.Channels.ContainsKey("j13autre"); }));
-                Programme.Ui(delegate { s.TabControl.SelectedTab = ch; Principal.Instance.cmChannel.Items[0].PerformClick(); });
-                Assert.IsTrue(Programme.Attendre(delegate { return !s.Channels.ContainsKey("#j13") && ch.IsDisposed; }));
                 Channel requete = s.Channels["j13autre"];
-                Programme.Ui(delegate { requete.Fermeture(); });
+                FermerParLeMenu(s, autreCh, requete);
                 Assert.IsTrue(requete.IsDisposed);
                 Assert.IsFalse(s.Channels.ContainsKey("j13autre"));
+                FermerParLeMenu(s, autreCh, ch);
+                Assert.IsTrue(Programme.Attendre(delegate { return !s.Channels.ContainsKey("#j13") && ch.IsDisposed; }));
+                Assert.IsFalse(autreCh.IsDisposed);
+                FermerParLeMenu(s, autreCh, s.Channels["$tatus"]);
+                StringAssert.StartsWith(":j13nick!", autre.Attendre("QUIT :\"IrChat - seulement pour les chats !\""));
+                Assert.IsFalse(Principal.Serveurs.ContainsKey(s.Identifiant));
             }
+        }
+
+        /// <summary>
+        /// Clic droit sur l'onglet d'un channel, un autre étant sélectionné, puis « Fermer ».
+        /// </summary>
+        private static void FermerParLeMenu(Serveur S, Channel Selection, Channel Onglet)
+        {
+            Programme.Ui(delegate
+            {
+                S.TabControl.SelectedTab = Selection;
+                Rectangle r = S.TabControl.GetTabRect(S.TabControl.TabPages.IndexOf(Onglet));
+                typeof(TabControlEx).GetMethod("OnMouseUp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(S.TabControl, new object[] { new MouseEventArgs(MouseButtons.Right, 1, r.X + 2, r.Y + 2, 0) });
+                Principal.Instance.cmChannel.Items[0].PerformClick();
+                Principal.Instance.cmChannel.Close();
+            });
         }
         #endregion
     }

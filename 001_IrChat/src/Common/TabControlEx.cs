@@ -59,7 +59,11 @@ namespace IrChat.Common
       {
         // On affiche le menu associé si c'est définit
         if (e.Button == MouseButtons.Right && TabContextMenuStrip != null)
+        {
+          // Sous Mono, Show ne renseigne pas SourceControl : l'onglet cliqué est gardé dans Tag.
+          TabContextMenuStrip.Tag = TabPages[tabIndex];
           TabContextMenuStrip.Show(TabPages[tabIndex], e.Location);
+        }
       }
       else base.OnMouseUp(e);
     }

@@ -277,8 +277,10 @@ namespace IrChat.Communication
                     while (_sendbuff.Count == 0)
                         Thread.Sleep(10);
 
-                    currentmessage = (string)_sendbuff.Dequeue();
+                    // Le message ne quitte la file qu'une fois écrit : Disconnect attend qu'elle soit vide.
+                    currentmessage = (string)_sendbuff.Peek();
                     _client.Send(currentmessage);
+                    _sendbuff.Dequeue();
 
                     if (OnWriteLine != null) OnWriteLine(this, currentmessage + "\r\n");
                 }
@@ -407,7 +409,10 @@ namespace IrChat.Communication
 
                 if (OnDisconnecting != null) OnDisconnecting(this, _reseau);
 
-                Send("QUIT " + QuitMessage);
+                // Le QUIT part après les lignes en attente ; on lui laisse une seconde pour être écrit.
+                _sendbuff.Enqueue("QUIT :" + QuitMessage);
+                for (int i = 0; i < 100 && _sendbuff.Count > 0 && Thread.CurrentThread != _wth; i++)
+                    Thread.Sleep(10);
 
                 _client.Disconnect();
                 if (_wth.IsAlive) _wth.Abort();

@@ -628,6 +628,10 @@ namespace IrChat.Interface
                             this._serveur.Connection.Nick + " " +
                             Message.Split("".ToCharArray(), 2)[1]);
                         break;
+					case "quit":
+						if (sl.Length > 1)
+							this._serveur.Connection.Disconnect(Message.Substring(6));
+						break;
 					default:
 						this._serveur.Commandes.Raw(Message.Substring(1));
 						break;

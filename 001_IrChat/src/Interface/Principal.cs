@@ -64,6 +64,12 @@ namespace IrChat.Interface
 
             cmChannel = new ContextMenuStrip();
             cmChannel.Items.Add("Fermer", null, delegate { ChannelSource(cmChannel).Fermeture(); });
+            // Un menu d'onglet fermé sans choix n'en laisse pas l'onglet au menu suivant.
+            cmChannel.Closed += delegate(object o, ToolStripDropDownClosedEventArgs e)
+            {
+                if (e.CloseReason != ToolStripDropDownCloseReason.ItemClicked)
+                    cmChannel.Tag = null;
+            };
 
             _dcc = new DccTransferts();
             tcServeurs = new TabControlEx();
@@ -329,7 +335,10 @@ namespace IrChat.Interface
         /// </summary>
         private Channel ChannelSource(ContextMenuStrip Menu)
         {
-            Control c = Menu.SourceControl;
+            Control c = Menu.Tag as Control;
+            Menu.Tag = null;
+            if (c == null)
+                c = Menu.SourceControl;
             while (c != null && !(c is Channel))
                 c = c.Parent;
             return c == null ? GetActive() : (Channel)c;
