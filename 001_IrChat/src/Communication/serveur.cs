@@ -1023,7 +1023,8 @@ namespace IrChat.Communication
                         bool Accepte = false;
                         try
                         {
-                            if (System.Windows.Forms.MessageBox.Show(Common.Irc.NickFromUser(Sender) + " vous DCC SEND " + Params[2] + ". Acceptez vous ?", "DCC SEND", System.Windows.Forms.MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.Yes)
+                            if (Config.Values.General.DccMode == DccMode.Accepte
+                                || (Config.Values.General.DccMode == DccMode.Demande && System.Windows.Forms.MessageBox.Show(Common.Irc.NickFromUser(Sender) + " vous DCC SEND " + Params[2] + ". Acceptez vous ?", "DCC SEND", System.Windows.Forms.MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.Yes))
                             {
                                 Interface.Principal.Instance.Invoke(new Interface.Principal.DccRecieveDelegate(Interface.Principal.Instance.DccRecieve), new object[] { Common.Irc.NickFromUser(Sender), Params[2], this, Params[3], Int32.Parse(Params[4]), Int64.Parse(Params[5]) });
                                 Accepte = true;

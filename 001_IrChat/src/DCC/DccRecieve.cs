@@ -131,15 +131,20 @@ namespace IrChat.DCC
                 return;
             }
 
+            etat = EtatDccTransfert.EnCours;
+            OnChangementEtat(new DccTransfertEventArgs(this, Commun.GetResString("DccTransfert.ItemEtatEnCours"), etat, 0));
+
             FileStream fs = new FileStream(Path.Combine(General.DccDirectory, file), FileMode.Create);
 
             Byte[] bytes = new Byte[0x800];
             long receivedbytes = 0;
             int nbbyte;
+            SocketError sckerreur;
 
             while (receivedbytes < size && _sck.Connected)
             {
-                nbbyte = _sck.Receive(bytes);
+                // Une connexion coupée par l'envoyeur (arrêt, erreur) rend 0 au lieu de lever une exception.
+                nbbyte = _sck.Receive(bytes, 0, bytes.Length, SocketFlags.None, out sckerreur);
                 if (nbbyte == -1)
                 {
                     continue;
@@ -159,7 +164,7 @@ namespace IrChat.DCC
 
                 fs.Write(bytes, 0, nbbyte);
                 fs.Flush();
-                _sck.Send(BitConverter.GetBytes(IPAddress.HostToNetworkOrder((int)receivedbytes)));
+                _sck.Send(BitConverter.GetBytes(IPAddress.HostToNetworkOrder((int)receivedbytes)), 0, 4, SocketFlags.None, out sckerreur);
 
                 OnChangementProgression(new DccTransfertEventArgs(this, String.Empty, EtatDccTransfert.EnCours,
                     (int)Math.Ceiling(((double)receivedbytes / (double)size) * 100f)));

@@ -143,7 +143,7 @@ namespace IrChat.DCC
         }
         private void BeginAcceptCallback(IAsyncResult Result)
         {
-            if (etat == EtatDccTransfert.Erreur)
+            if (etat == EtatDccTransfert.Erreur || _stopdmd)
             {
                 return;
             }
@@ -195,6 +195,7 @@ namespace IrChat.DCC
                     {
                         _stopdmd = false;
                         fs.Close();
+                        _tsck.Close();
                         _bsck.Close();
                         _bsck = null;
                         return;
@@ -263,6 +264,9 @@ namespace IrChat.DCC
         public override void Stop()
         {
             _stopdmd = true;
+            // Une offre encore en attente ferme son port : personne ne peut plus s'y connecter.
+            if (_tsck == null && _bsck != null)
+                _bsck.Close();
             etat = EtatDccTransfert.Arret;
             _erreur = Commun.GetResString("DccTransfert.ErreurUserCancel");
             OnChangementEtat(new DccTransfertEventArgs(this, _erreur, etat, 0));
