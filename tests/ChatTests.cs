@@ -127,8 +127,12 @@ namespace IrChat.Tests
                 autre.Envoyer("JOIN #j10");
                 autre.Envoyer("PRIVMSG #j10 :J'ai 100 pommes");
                 Assert.IsTrue(Programme.AttendreTexte(ch, "(j10autre) J'ai 100 pommes"));
+                autre.Envoyer("PRIVMSG #j10 :je PART demain");
+                autre.Envoyer("PRIVMSG #j10 :il faut JOIN :maintenant");
                 autre.Envoyer("PRIVMSG #j10 :\u0001ACTION danse\u0001");
                 Assert.IsTrue(Programme.AttendreTexte(ch, "*j10autre danse"));
+                StringAssert.Contains("(j10autre) je PART demain", Programme.Texte(ch));
+                StringAssert.Contains("(j10autre) il faut JOIN :maintenant", Programme.Texte(ch));
                 autre.Envoyer("PRIVMSG j10nick :en prive");
                 Assert.IsTrue(Programme.Attendre(delegate { return s.Channels.ContainsKey("j10autre"); }));
                 Assert.IsTrue(Programme.AttendreTexte(s.Channels["j10autre"], "(j10autre) en prive"));
@@ -169,11 +173,19 @@ namespace IrChat.Tests
                 Assert.IsTrue(Programme.AttendreTexte(ch, "Votre host : localhost"));
                 Programme.Taper(ch, "/topic #j11 :Le sujet", Keys.Return);
                 Assert.IsNotNull(autre.Attendre("TOPIC #j11 :Le sujet"));
-                Programme.Taper(ch, "/kick j11autre dehors maintenant", Keys.Return);
-                Assert.IsNotNull(autre.Attendre("KICK #j11 j11autre :dehors maintenant"));
+                Programme.Taper(ch, "/whois j11autre", Keys.Return);
+                Assert.IsTrue(Programme.AttendreTexte(s.Channels["$tatus"], "j11autre est ~j11autre@localhost (Client de test)"));
+                Programme.Taper(ch, "/kick j11autre dehors", Keys.Return);
+                Assert.IsNotNull(autre.Attendre("KICK #j11 j11autre :dehors"));
+                // Une requête ouverte avant un channel : le changement de nick les traite tous.
+                autre.Envoyer("PRIVMSG j11nick :salut");
+                Assert.IsTrue(Programme.Attendre(delegate { return s.Channels.ContainsKey("j11autre"); }));
+                Channel apres = Programme.Rejoindre(s, "#j11b");
                 Programme.Taper(ch, "/nick j11neuf", Keys.Return);
                 Assert.IsTrue(Programme.AttendreTexte(ch, "Vous avez changé de nick en j11neuf"));
-                Assert.IsTrue(Programme.Attendre(delegate { return ch.Users.ContainsKey("j11neuf"); }));
+                Assert.IsTrue(Programme.Attendre(delegate { return ch.Users.ContainsKey("j11neuf") && apres.Users.ContainsKey("j11neuf"); }));
+                Assert.IsTrue(Programme.AttendreTexte(s.Channels["j11autre"], "Vous avez changé de nick en j11neuf"));
+                StringAssert.DoesNotContain("ERREUR", Programme.Texte(s.Channels["$tatus"]));
             }
         }
 

@@ -81,15 +81,19 @@ namespace IrChat.Tests
             Serveur s = Programme.Connecter("j18nick");
             Channel ch = Programme.Rejoindre(s, "#j18");
             RichTextBox rtb = (RichTextBox)ch.Controls[0].Controls["ircChat"];
-            string copie = null;
+            string copie = null, apresClic = null;
+            MethodInfo clic = typeof(ChannelControl).GetMethod("MouseUpGeneral", BindingFlags.NonPublic | BindingFlags.Instance);
             Programme.Ui(delegate
             {
                 rtb.Select(rtb.Text.IndexOf("rejoindre"), 9);
-                typeof(ChannelControl).GetMethod("MouseUpGeneral", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .Invoke(ch.Controls[0], new object[] { rtb, null });
+                clic.Invoke(ch.Controls[0], new object[] { rtb, null });
                 copie = Clipboard.GetText();
+                // Un simple clic, sans sélection, garde ce qui a été copié.
+                clic.Invoke(ch.Controls[0], new object[] { rtb, null });
+                apresClic = Clipboard.GetText();
             });
             Assert.AreEqual("rejoindre", copie);
+            Assert.AreEqual("rejoindre", apresClic);
         }
 
         [Test]

@@ -79,13 +79,13 @@ namespace IrChat.Common
             public static Regex Notice = new Regex("^:(.*) NOTICE ([^:]*) :(.*)$", RegexOptions.Compiled);
 
             public static Regex Invite = new Regex("^:(.*) INVITE ([^:]*) :?(.*)$", RegexOptions.Compiled);
-            public static Regex Join = new Regex("^:(.*) JOIN :(.*)$", RegexOptions.Compiled);
+            public static Regex Join = new Regex("^:(\\S*) JOIN :(.*)$", RegexOptions.Compiled);
             public static Regex Topic = new Regex("^:(.*) TOPIC ([^:]*) :(.*)$", RegexOptions.Compiled);
 
             public static Regex Nick = new Regex("^:(.*) NICK :(.*)$", RegexOptions.Compiled);
             public static Regex Kick = new Regex("^:(.*) KICK ([^:]*) :(.*)$", RegexOptions.Compiled);
-            public static Regex Part = new Regex("^:(.*) PART ([^:]*) :(.*)$", RegexOptions.Compiled);
-            public static Regex Part_ = new Regex("^:(.*) PART (.*)$", RegexOptions.Compiled);
+            public static Regex Part = new Regex("^:(\\S*) PART ([^:]*) :(.*)$", RegexOptions.Compiled);
+            public static Regex Part_ = new Regex("^:(\\S*) PART (.*)$", RegexOptions.Compiled);
             public static Regex Mode = new Regex("^:(.*) MODE ([^ ]*) (.*)$", RegexOptions.Compiled);
 
             public static Regex Quit = new Regex("^:(.*) QUIT :(.*)$", RegexOptions.Compiled);

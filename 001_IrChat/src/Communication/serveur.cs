@@ -549,12 +549,12 @@ namespace IrChat.Communication
                     {
                         this.AddUser(Args[1], Args[3]);
                     }
-                    this._channels["$tatus"].WriteLine(Args[1] + " est " + Args[2] + "@" + Args[3] + " (" + Args[5].Substring(1) + ")");
+                    this._channels["$tatus"].WriteLine(Args[1] + " est " + Args[2] + "@" + Args[3] + " (" + Parametre.Substring(Parametre.IndexOf(" :") + 2) + ")");
                     if (Config.Values.Messages.StatusAndChannelWhois)
                     {
                         if (Interface.Principal.Instance.GetActive().Nom != "$tatus")
                         {
-                            Interface.Principal.Instance.GetActive().WriteLine("\u0003" + Config.Values.MessageColor.Notice + "[WHOIS] " + Args[1] + " est " + Args[2] + "@" + Args[3] + " (" + Args[5].Substring(1) + ")");
+                            Interface.Principal.Instance.GetActive().WriteLine("\u0003" + Config.Values.MessageColor.Notice + "[WHOIS] " + Args[1] + " est " + Args[2] + "@" + Args[3] + " (" + Parametre.Substring(Parametre.IndexOf(" :") + 2) + ")");
                         }
                     }
                     break;
@@ -920,7 +920,7 @@ namespace IrChat.Communication
                         foreach (string Channel in _channels.Keys)
                         {
                             this._channels[Channel].WriteLine("\u0003" + Config.Values.MessageColor.Nick + Irc.Timestamp() + " Vous avez changé de nick en " + Parametre);
-                            if (!_channels[Channel].IsStatus)
+                            if (!_channels[Channel].IsStatus && _channels[Channel].Users.ContainsKey(Common.Irc.NickFromUser(Sender)))
                             {
                                 this.AddUser(Common.Irc.NickFromUser(Sender), Common.Irc.HostFromUser(Sender));
                                 _channels[Channel].ChangeNick(Common.Irc.NickFromUser(Sender), Parametre);

@@ -594,7 +594,7 @@ namespace IrChat.Interface
 							{
 								chan = this._nom;
 								nick = sl[1];
-								reason = sl[2] + " " + sl[3];
+								reason = Message.Split(" ".ToCharArray(), 3)[2];
 							}
 							this._serveur.Commandes.Kick(chan, nick, reason);
 						}
@@ -657,7 +657,7 @@ namespace IrChat.Interface
         {
             if (sender == ircChat)
             {
-                if (this.ircChat.SelectedText != null)
+                if (this.ircChat.SelectedText.Length > 0)
                     Clipboard.SetData(DataFormats.Text, this.ircChat.SelectedText);
                 this.ircChat.DeselectAll();
             }
