@@ -140,16 +140,22 @@ namespace IrChat.Tests
                 autre.Envoyer("NOTICE j10nick :une notice");
                 autre.Envoyer("JOIN #j10b");
                 autre.Envoyer("INVITE j10nick #j10b");
-                Assert.IsTrue(Programme.AttendreTexte(ch, "<Notice [j10autre]> une notice"));
+                Assert.IsTrue(Programme.AttendreTexte(s.Channels["$tatus"], "<Notice [j10autre]> une notice"));
                 Assert.IsTrue(Programme.AttendreTexte(ch, "<Invite [j10autre]> #j10b"));
+                StringAssert.DoesNotContain("une notice", Programme.Texte(ch));
                 Assert.AreEqual("#j10b j10nick j10autre", invite);
                 External.Instance.Invite -= h;
 
                 Values.Messages.StatusAndChannelCtcp = true;
+                Values.Messages.StatusAndChannelNotice = true;
                 autre.Envoyer("PRIVMSG j10nick :\u0001VERSION\u0001");
+                autre.Envoyer("NOTICE j10nick :seconde notice");
                 Assert.IsTrue(Programme.AttendreTexte(s.Channels["$tatus"], "j10autre -> [VERSION]"));
                 Assert.IsTrue(Programme.AttendreTexte(ch, "j10autre -> [VERSION]"));
+                Assert.IsTrue(Programme.AttendreTexte(s.Channels["$tatus"], "<Notice [j10autre]> seconde notice"));
+                Assert.IsTrue(Programme.AttendreTexte(ch, "<Notice [j10autre]> seconde notice"));
                 Values.Messages.StatusAndChannelCtcp = false;
+                Values.Messages.StatusAndChannelNotice = false;
                 Assert.IsFalse(Programme.Texte(s.Channels["$tatus"]).Contains("pommes"));
             }
         }

@@ -186,10 +186,14 @@ namespace IrChat.Tests
                 Assert.AreEqual("*!*@banni", ((ListView)infos.Controls["LV"]).Items[0].Text);
                 infos.Controls["tbTopic"].Text = "Nouveau sujet";
                 ((CheckBox)infos.Controls["cbm"]).Checked = true;
+                ((CheckBox)infos.Controls["cbl"]).Checked = true;
+                infos.Controls["tbl"].Text = "12";
+                ((CheckBox)infos.Controls["cbk"]).Checked = true;
+                infos.Controls["tbk"].Text = "secret";
                 ((Button)infos.Controls["btnTopic"]).PerformClick();
             }));
             Assert.IsNotNull(autre.Attendre("TOPIC #j15 :Nouveau sujet"));
-            Assert.IsNotNull(autre.Attendre("MODE #j15 +m"));
+            StringAssert.EndsWith("MODE #j15 +mlk 12 secret", autre.Attendre("MODE #j15 +m"));
             Assert.IsTrue(Programme.Attendre(delegate { return infos.IsDisposed; }));
         }
     }

@@ -65,11 +65,19 @@ namespace IrChat.Tests
             {
                 Assert.AreEqual(int.Parse(Values.MessageColor.Kick), Controle<ComboBox>(o, "cbCkick").SelectedIndex);
                 Controle<ComboBox>(o, "cbCchanback").SelectedItem = "Navy";
+                Controle<ComboBox>(o, "cbCchanfore").SelectedItem = "Yellow";
             });
             Valider(o);
             Assert.AreEqual(Color.Navy, Values.Apparence.ChannelBackColor);
             StringAssert.Contains("<ChannelBackColor>Navy</ChannelBackColor>", File.ReadAllText("IrChat.config"));
             Assert.IsTrue(Programme.Attendre(delegate { return ch.Controls[0].Controls["ircChat"].BackColor == Color.Navy; }));
+            // Les nouvelles lignes du channel déjà ouvert prennent la nouvelle couleur du texte.
+            Programme.Taper(ch, "en jaune", Keys.Return);
+            Assert.IsTrue(Programme.AttendreTexte(ch, "en jaune"));
+            RichTextBox rtb = (RichTextBox)ch.Controls[0].Controls["ircChat"];
+            Color c = Color.Empty;
+            Programme.Ui(delegate { rtb.Select(rtb.Text.LastIndexOf("en jaune"), 8); c = rtb.SelectionColor; });
+            Assert.AreEqual(Color.Yellow.ToArgb(), c.ToArgb());
 
             string avant = File.ReadAllText("IrChat.config");
             o = Ouvrir();

@@ -813,7 +813,15 @@ namespace IrChat.Communication
                     break;
                 // :Command := NOTICE
                 case "NOTICE":
-                    if (Interface.Principal.Instance.GetActive().ServeurId == this._identifiant)
+                    if (Parametre == this.Connection.Nick)
+                    {
+                        this._channels["$tatus"].WriteLine("\u0003" + Config.Values.MessageColor.Notice + Irc.Timestamp() + " <Notice [" + Common.Irc.NickFromUser(Sender) + "]> " + ParamPlus);
+                        if (Config.Values.Messages.StatusAndChannelNotice && Interface.Principal.Instance.GetActive().Nom != "$tatus")
+                        {
+                            Interface.Principal.Instance.GetActive().WriteLine("\u0003" + Config.Values.MessageColor.Notice + Irc.Timestamp() + " <Notice [" + Common.Irc.NickFromUser(Sender) + "]> " + ParamPlus);
+                        }
+                    }
+                    else if (Interface.Principal.Instance.GetActive().ServeurId == this._identifiant)
                     {
                         Interface.Principal.Instance.GetActive().WriteLine("\u0003" + Config.Values.MessageColor.Notice + Irc.Timestamp() + " <Notice [" + Common.Irc.NickFromUser(Sender) + "]> " + ParamPlus);
                     }

@@ -240,6 +240,7 @@ namespace IrChat.Interface
 				newminus += "Q";
 			}
 			int l = 0;
+			string parametres = string.Empty;
 			try
 			{
 				l = int.Parse(this.tbl.Text);
@@ -248,6 +249,7 @@ namespace IrChat.Interface
 			if ((this.cbl.Checked == true) && (l > 0))
 			{
 				newplus += "l";
+				parametres += " " + l;
 			}
 			else
 			{
@@ -258,13 +260,14 @@ namespace IrChat.Interface
 				if (this.cbk.Checked == true)
 				{
 					newplus += "k";
+					parametres += " " + this.tbk.Text;
 				}
 				else
 				{
 					newminus += "k";
 				}
 			}
-			this._serveur.Commandes.Mode(_chan, (newplus + newminus));
+			this._serveur.Commandes.Mode(_chan, (newplus + newminus) + parametres);
 			this.DialogResult = DialogResult.OK;
 		}
 		protected override void Dispose(bool disposing)

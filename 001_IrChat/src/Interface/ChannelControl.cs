@@ -967,6 +967,9 @@ namespace IrChat.Interface
 			}
 
 			ircChat.Rtf = (_rtb.Rtf);
+			// Les lignes suivantes sont construites dans _rtb : il prend les nouvelles couleurs.
+			_rtb.BackColor = ircChat.BackColor;
+			_rtb.ForeColor = ircChat.ForeColor;
 		}
 
 		public class NickComparer : IComparer
