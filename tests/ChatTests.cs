@@ -136,6 +136,8 @@ namespace IrChat.Tests
                 autre.Envoyer("PRIVMSG j10nick :en prive");
                 Assert.IsTrue(Programme.Attendre(delegate { return s.Channels.ContainsKey("j10autre"); }));
                 Assert.IsTrue(Programme.AttendreTexte(s.Channels["j10autre"], "(j10autre) en prive"));
+                // Un channel rejoint après la ligne de la requête a bien sa première ligne.
+                Assert.IsTrue(Programme.AttendreTexte(Programme.Rejoindre(s, "#j10c"), "Vous venez de rejoindre le channel #j10c"));
                 Programme.Ui(delegate { s.TabControl.SelectedTab = ch; });
                 autre.Envoyer("NOTICE j10nick :une notice");
                 autre.Envoyer("JOIN #j10b");

@@ -277,6 +277,9 @@ namespace IrChat.Interface
 
 				lock (_lock)
 				{
+					// Sous Mono, la sélection laissée par la ligne précédente fait perdre AppendText
+					// quand le texte du channel est plus court : on la retire d'abord.
+					_rtb.Select(0, 0);
                     _rtb.Rtf = (ircChat.Rtf);
 					_rtb.AppendText(work);
 					if (this._nom != "$tatus")
