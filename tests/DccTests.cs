@@ -144,9 +144,11 @@ namespace IrChat.Tests
                         envoyeur.GetStream().Write(contenu, i * 1000, 1000);
                         Thread.Sleep(500);
                     }
-                    string[] ligne = Ligne("lent.bin");
-                    StringAssert.StartsWith("EnCours", ligne[0]);
-                    Assert.AreEqual("96 %", ligne[1]);
+                    Assert.IsTrue(Programme.Attendre(delegate
+                    {
+                        string[] ligne = Ligne("lent.bin");
+                        return ligne[0].StartsWith("EnCours") && ligne[1] == "96 %";
+                    }, 5), Ligne("lent.bin")[0]);
                     envoyeur.GetStream().Write(contenu, 23000, 1000);
                     Assert.IsTrue(Programme.Attendre(delegate { return Ligne("lent.bin")[0].StartsWith("Fini"); }), Ligne("lent.bin")[0]);
                 }
