@@ -113,7 +113,9 @@ namespace IrChat.Tests
             // Refuser : ni question ni réception ; le message suivant passe.
             Values.General.DccMode = DccMode.Refuse;
             File.WriteAllText(Path.Combine(Programme.Dossier, "refuse.txt"), "non");
+            offre = null;
             Envoyer("j20b", Path.Combine(Programme.Dossier, "refuse.txt"), a);
+            Assert.IsTrue(Programme.Attendre(delegate { return offre != null; }));
             a.Commandes.Privmsg("j20b", "apres l'offre");
             Assert.IsTrue(Programme.Attendre(delegate { return b.Channels.ContainsKey("j20a"); }));
             Assert.IsTrue(Programme.AttendreTexte(b.Channels["j20a"], "apres l'offre"));
