@@ -98,7 +98,7 @@ namespace IrChat.Tests
             Assert.IsTrue(Programme.Attendre(delegate { return offre != null; }));
             string[] p = offre.Split(' ');
             Assert.AreEqual("2130706433", p[p.Length - 3]);
-            int port = int.Parse(p[p.Length - 2]);
+            int port = Port(offre);
             Assert.IsTrue(port >= 5100 && port <= 5110);
             StringAssert.StartsWith("150000", p[p.Length - 1]);
 
