@@ -54,6 +54,10 @@ namespace IrChat.Tests
                 StringAssert.StartsWith(":j7deux!", autre.Attendre("QUIT :\"IrChat - seulement pour les chats !\""));
                 Assert.IsTrue(Programme.AttendreTexte(s.Channels["$tatus"], "Déconnecté de 127.0.0.1"));
                 Assert.IsFalse(s.Connection.Connected);
+                // Le même serveur, choisi de nouveau dans le menu Serveurs, se reconnecte dans l'onglet resté.
+                Assert.AreSame(s, Programme.Connecter("j7nick"));
+                string status = Programme.Texte(s.Channels["$tatus"]);
+                StringAssert.Contains("Connecté à", status.Substring(status.LastIndexOf("Déconnecté de")));
 
                 Programme.Ui(delegate { s.Channels["$tatus"].Fermeture(); });
                 Assert.IsFalse(Principal.Serveurs.ContainsKey(s.Identifiant));
@@ -129,10 +133,13 @@ namespace IrChat.Tests
                 Assert.IsTrue(Programme.AttendreTexte(ch, "(j10autre) J'ai 100 pommes"));
                 autre.Envoyer("PRIVMSG #j10 :je PART demain");
                 autre.Envoyer("PRIVMSG #j10 :il faut JOIN :maintenant");
+                autre.Envoyer("PRIVMSG #j10 :la commande PRIVMSG #aide :texte");
                 autre.Envoyer("PRIVMSG #j10 :\u0001ACTION danse\u0001");
                 Assert.IsTrue(Programme.AttendreTexte(ch, "*j10autre danse"));
                 StringAssert.Contains("(j10autre) je PART demain", Programme.Texte(ch));
                 StringAssert.Contains("(j10autre) il faut JOIN :maintenant", Programme.Texte(ch));
+                StringAssert.Contains("(j10autre) la commande PRIVMSG #aide :texte", Programme.Texte(ch));
+                StringAssert.DoesNotContain("ERREUR", Programme.Texte(s.Channels["$tatus"]));
                 autre.Envoyer("PRIVMSG j10nick :en prive");
                 Assert.IsTrue(Programme.Attendre(delegate { return s.Channels.ContainsKey("j10autre"); }));
                 Assert.IsTrue(Programme.AttendreTexte(s.Channels["j10autre"], "(j10autre) en prive"));

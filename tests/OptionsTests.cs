@@ -60,6 +60,8 @@ namespace IrChat.Tests
         public void J23_ValiderEnregistreEtAppliqueAnnulerAbandonne()
         {
             Channel ch = Programme.Rejoindre(Programme.Connecter("j23nick"), "#j23");
+            Programme.Taper(ch, "en blanc", Keys.Return);
+            Assert.IsTrue(Programme.AttendreTexte(ch, "en blanc"));
             Options o = Ouvrir();
             Dans(o, delegate
             {
@@ -77,6 +79,9 @@ namespace IrChat.Tests
             RichTextBox rtb = (RichTextBox)ch.Controls[0].Controls["ircChat"];
             Color c = Color.Empty;
             Programme.Ui(delegate { rtb.Select(rtb.Text.LastIndexOf("en jaune"), 8); c = rtb.SelectionColor; });
+            Assert.AreEqual(Color.Yellow.ToArgb(), c.ToArgb());
+            // Les lignes écrites avant prennent aussi la nouvelle couleur.
+            Programme.Ui(delegate { rtb.Select(rtb.Text.LastIndexOf("en blanc"), 8); c = rtb.SelectionColor; });
             Assert.AreEqual(Color.Yellow.ToArgb(), c.ToArgb());
 
             string avant = File.ReadAllText("IrChat.config");

@@ -71,24 +71,24 @@ namespace IrChat.Common
             public static Regex Ping = new Regex("^PING :(.*)", RegexOptions.Compiled);
             public static Regex Erreur = new Regex("^ERROR :(.*)", RegexOptions.Compiled);
 
-            public static Regex Action = new Regex("^:(.*) PRIVMSG ([^:]*) :\x0001ACTION (.*)\x0001$", RegexOptions.Compiled);
-            public static Regex Ctcp = new Regex("^:(.*) PRIVMSG ([^:]*) :\x0001(.*)\x0001$", RegexOptions.Compiled);
-            public static Regex Message = new Regex("^:(.*) PRIVMSG ([^:]*) :(.*)$", RegexOptions.Compiled);
+            public static Regex Action = new Regex("^:(\\S*) PRIVMSG ([^:]*) :\x0001ACTION (.*)\x0001$", RegexOptions.Compiled);
+            public static Regex Ctcp = new Regex("^:(\\S*) PRIVMSG ([^:]*) :\x0001(.*)\x0001$", RegexOptions.Compiled);
+            public static Regex Message = new Regex("^:(\\S*) PRIVMSG ([^:]*) :(.*)$", RegexOptions.Compiled);
 
-            public static Regex Ctcp2 = new Regex("^:(.*) NOTICE ([^:]*) :\x0001(.*)\x0001$", RegexOptions.Compiled);
-            public static Regex Notice = new Regex("^:(.*) NOTICE ([^:]*) :(.*)$", RegexOptions.Compiled);
+            public static Regex Ctcp2 = new Regex("^:(\\S*) NOTICE ([^:]*) :\x0001(.*)\x0001$", RegexOptions.Compiled);
+            public static Regex Notice = new Regex("^:(\\S*) NOTICE ([^:]*) :(.*)$", RegexOptions.Compiled);
 
-            public static Regex Invite = new Regex("^:(.*) INVITE ([^:]*) :?(.*)$", RegexOptions.Compiled);
+            public static Regex Invite = new Regex("^:(\\S*) INVITE ([^:]*) :?(.*)$", RegexOptions.Compiled);
             public static Regex Join = new Regex("^:(\\S*) JOIN :(.*)$", RegexOptions.Compiled);
-            public static Regex Topic = new Regex("^:(.*) TOPIC ([^:]*) :(.*)$", RegexOptions.Compiled);
+            public static Regex Topic = new Regex("^:(\\S*) TOPIC ([^:]*) :(.*)$", RegexOptions.Compiled);
 
-            public static Regex Nick = new Regex("^:(.*) NICK :(.*)$", RegexOptions.Compiled);
-            public static Regex Kick = new Regex("^:(.*) KICK ([^:]*) :(.*)$", RegexOptions.Compiled);
+            public static Regex Nick = new Regex("^:(\\S*) NICK :(.*)$", RegexOptions.Compiled);
+            public static Regex Kick = new Regex("^:(\\S*) KICK ([^:]*) :(.*)$", RegexOptions.Compiled);
             public static Regex Part = new Regex("^:(\\S*) PART ([^:]*) :(.*)$", RegexOptions.Compiled);
             public static Regex Part_ = new Regex("^:(\\S*) PART (.*)$", RegexOptions.Compiled);
-            public static Regex Mode = new Regex("^:(.*) MODE ([^ ]*) (.*)$", RegexOptions.Compiled);
+            public static Regex Mode = new Regex("^:(\\S*) MODE ([^ ]*) (.*)$", RegexOptions.Compiled);
 
-            public static Regex Quit = new Regex("^:(.*) QUIT :(.*)$", RegexOptions.Compiled);
+            public static Regex Quit = new Regex("^:(\\S*) QUIT :(.*)$", RegexOptions.Compiled);
 
             public static Regex ServerName = new Regex("^[A-Za-z0-9_\\-\\.]+$", RegexOptions.Compiled);
             /// <summary>

@@ -963,9 +963,9 @@ namespace IrChat.Interface
 			{
 				_rtb.SelectionStart = i;
 				_rtb.SelectionLength = 1;
-				if (_rtb.SelectionBackColor == oldbg)
+				if (_rtb.SelectionBackColor.ToArgb() == oldbg.ToArgb())
 					_rtb.SelectionBackColor = ircChat.BackColor;
-				if (_rtb.SelectionColor == oldfg)
+				if (_rtb.SelectionColor.ToArgb() == oldfg.ToArgb())
 					_rtb.SelectionColor = ircChat.ForeColor;
 			}
 

@@ -242,6 +242,9 @@ namespace IrChat.Interface
             if (_serveurs.ContainsKey(id))
             {
                 tcServeurs.SelectedTab = _serveurs[id].TabPage;
+                // Après un /quit, l'onglet est resté : on s'y reconnecte.
+                if (_serveurs[id].Connection == null || !_serveurs[id].Connection.Connected)
+                    _serveurs[id].Connect();
                 return;
             }
 
