@@ -1,4 +1,8 @@
 using System.Drawing;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using System.Windows.Forms;
 using NUnit.Framework;
 using IrChat.Common;
@@ -63,6 +67,26 @@ namespace IrChat.Tests
                 Assert.IsFalse(Principal.Serveurs.ContainsKey(s.Identifiant));
                 Assert.IsTrue(s.IsDisposed);
             }
+
+            // Un serveur qui ferme la connexion dès le QUIT lu : la déconnexion n'est pas une erreur.
+            TcpListener ecoute = new TcpListener(IPAddress.Loopback, 6679);
+            ecoute.Start();
+            Programme.Ui(delegate { Principal.Instance.Connecter("127.0.0.1:6679", "j7vite"); });
+            Serveur vite = Principal.Serveurs["127.0.0.1:6679:j7vite"];
+            using (TcpClient tcp = ecoute.AcceptTcpClient())
+            {
+                StreamWriter w = new StreamWriter(tcp.GetStream());
+                w.Write(":vite NOTICE * :bonjour\r\n");
+                w.Flush();
+                StreamReader r = new StreamReader(tcp.GetStream());
+                Assert.IsTrue(r.ReadLine().StartsWith("NICK j7vite"));
+                Principal.Instance.BeginInvoke(new MethodInvoker(delegate { vite.Connection.Disconnect(); }));
+                while (!r.ReadLine().StartsWith("QUIT")) { }
+            }
+            ecoute.Stop();
+            Assert.IsTrue(Programme.AttendreTexte(vite.Channels["$tatus"], "Déconnecté de 127.0.0.1"));
+            Thread.Sleep(500);
+            StringAssert.DoesNotContain("ERREUR", Programme.Texte(vite.Channels["$tatus"]));
         }
         #endregion
 
@@ -192,6 +216,8 @@ namespace IrChat.Tests
                 // Le nom réel entier ; l'utilisateur dépend de l'ident, qu'un ident du programme encore
                 // en attente peut donner au client de test.
                 Assert.IsTrue(Programme.AttendreTexte(s.Channels["$tatus"], "@localhost (Client de test)"));
+                s.Commandes.Ping("j11autre");
+                Assert.IsNotNull(autre.Attendre("PRIVMSG j11autre :\u0001PING "));
                 Programme.Taper(ch, "/kick j11autre dehors", Keys.Return);
                 Assert.IsNotNull(autre.Attendre("KICK #j11 j11autre :dehors"));
                 // Une requête ouverte avant un channel : le changement de nick les traite tous.
@@ -225,10 +251,12 @@ namespace IrChat.Tests
                 Assert.IsTrue(Programme.Attendre(delegate { return ch.GetAccess("j12trois") == ChannelAccess.None; }));
                 autre.Envoyer("TOPIC #j12 :nouveau sujet");
                 Assert.IsTrue(Programme.AttendreTexte(ch, "j12autre a changé le topic de #j12 : nouveau sujet"));
-                trois.Envoyer("NICK j12tri");
-                Assert.IsTrue(Programme.Attendre(delegate { return ch.Users.ContainsKey("j12tri"); }));
+                trois.Envoyer("NICK j12ni");
+                Assert.IsTrue(Programme.Attendre(delegate { return ch.Users.ContainsKey("j12ni"); }));
                 trois.Envoyer("PART #j12 :au revoir");
-                Assert.IsTrue(Programme.Attendre(delegate { return !ch.Users.ContainsKey("j12tri"); }));
+                Assert.IsTrue(Programme.Attendre(delegate { return !ch.Users.ContainsKey("j12ni"); }));
+                // Seul j12ni quitte la liste, pas @j12nick qui commence de même.
+                CollectionAssert.AreEquivalent(new string[] { "j12nick", "j12autre" }, ch.NicksOnChannel);
                 autre.Envoyer("KICK #j12 j12nick :ouste");
                 Assert.IsTrue(Programme.AttendreTexte(ch, "Vous avez été kické par j12autre (ouste)"));
                 Assert.AreEqual(0, ch.NicksOnChannel.Count);

@@ -18,6 +18,8 @@ namespace IrChat.Tests
             Assert.IsTrue(Programme.AttendreTexte(s.Channels["$tatus"], "Bienvenue sur le serveur IRC local d'IrChat en TLS"));
             IrChat.Interface.Channel ch = Programme.Rejoindre(s, "#j3");
             Assert.IsTrue(Programme.AttendreTexte(ch, "Vous venez de rejoindre le channel #j3"));
+            s.Commandes.Raw("QUIT :fin");
+            Assert.IsTrue(Programme.AttendreTexte(s.Channels["$tatus"], "Déconnecté de localhost"));
         }
 
         [Test]

@@ -132,11 +132,12 @@ namespace IrChat.Tests
             Directory.CreateDirectory(Values.General.DccDirectory);
             byte[] contenu = new byte[24000];
             new Random(21).NextBytes(contenu);
-            TcpListener ecoute = new TcpListener(IPAddress.Loopback, 0);
+            // Un envoyeur en 127.0.0.2, une adresse sans nom inverse.
+            TcpListener ecoute = new TcpListener(IPAddress.Parse("127.0.0.2"), 0);
             ecoute.Start();
             using (ClientIrc autre = new ClientIrc("j21envoi"))
             {
-                autre.Envoyer("PRIVMSG j21lent :\u0001DCC SEND lent.bin 2130706433 " + ((IPEndPoint)ecoute.LocalEndpoint).Port + " " + contenu.Length + "\u0001");
+                autre.Envoyer("PRIVMSG j21lent :\u0001DCC SEND lent.bin 2130706434 " + ((IPEndPoint)ecoute.LocalEndpoint).Port + " " + contenu.Length + "\u0001");
                 Assert.IsTrue(Programme.Attendre(delegate { return ecoute.Pending(); }));
                 using (TcpClient envoyeur = ecoute.AcceptTcpClient())
                 {

@@ -26,6 +26,9 @@ namespace IrChat.Tests
             Serveur s = Principal.Serveurs[Programme.ADRESSE + ":j2nick"];
             Assert.IsTrue(Programme.AttendreTexte(s.Channels["$tatus"], "Welcome to the Internet Relay Network j2nick"));
             Assert.IsTrue(Programme.AttendreTexte(s.Channels["$tatus"], "Bienvenue sur le serveur IRC local"));
+            // Le serveur ferme la connexion après un QUIT envoyé tel quel.
+            s.Commandes.Raw("QUIT :fin");
+            Assert.IsTrue(Programme.AttendreTexte(s.Channels["$tatus"], "Déconnecté de 127.0.0.1"));
         }
 
         /// <summary>

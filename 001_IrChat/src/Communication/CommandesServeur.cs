@@ -488,7 +488,7 @@ namespace IrChat.Communication
     /// <returns>void</returns>
     public void Ping(string Nick)
     {
-      _connection.Send("PING " + Nick);
+      Ctcp(Nick, "PING " + DateTime.Now.Ticks);
     }
     #endregion
   }

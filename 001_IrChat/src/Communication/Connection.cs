@@ -301,6 +301,9 @@ namespace IrChat.Communication
         /// <param name="BaseException">Exception déclenchée.</param>
         public void GestionErreur(string Message, string Module, Exception BaseException)
         {
+            // Après un QUIT, le serveur ferme la connexion : ce n'est pas une erreur.
+            if (_disconnecting) return;
+
             if (BaseException.Data.Contains("CloseConnection"))
                 Disconnect();
 
@@ -331,7 +334,9 @@ namespace IrChat.Communication
                 _client.OnError += new ClientErrorEventHandler(GestionErreur);
                 _client.Connect(_reseau, _port);
                 string ip = _client.EndPoint.Address.ToString();
-                _host = System.Net.Dns.GetHostEntry(ip).HostName;
+                // Une adresse sans nom inverse garde son IP comme host.
+                try { _host = System.Net.Dns.GetHostEntry(ip).HostName; }
+                catch (SocketException) { _host = ip; }
                 Thread.Sleep(50);
 
                 _wth = new Thread(new ThreadStart(SendThread));

@@ -75,6 +75,7 @@ namespace IrChat.Communication
                 }
             }
             catch (SocketException) { } //Connexion abandonnée.
+            catch (IOException) { } //Connexion coupée pendant la lecture de la requête.
             finally
             {
                 if (ClientSock != null) ClientSock.Close();

@@ -145,11 +145,13 @@ namespace IrChat.Communication
                         if (_stream.CanRead)
                         {
                             int nRead = _stream.Read(buf, 0, buf.Length);
+                            // Zéro octet : le serveur a fermé la connexion, signalée comme une erreur de lecture.
+                            if (nRead == 0) throw new IOException("Connexion fermée par le serveur.");
                             char[] chars = new char[decoder.GetCharCount(buf, 0, nRead)];
                             decoder.GetChars(buf, 0, nRead, chars, 0);                        
                             // The text passed on is whatever one Read returned, which may hold
                             // several lines or part of one, so the handler must split on line ends
-                            // itself. A read that yields no characters raises nothing.
+                            // itself. A read whose bytes yield no whole character raises nothing.
                             if (OnReadLine != null && chars.Length > 0) OnReadLine(new string(chars, 0, chars.Length));
                         }
                         Thread.Sleep(0);

@@ -146,6 +146,8 @@ namespace IrChat.Communication
                         if (_stream.CanRead)
                         {
                             int nRead = _stream.Read(buf, 0, buf.Length);
+                            // Zéro octet : le serveur a fermé la connexion, signalée comme une erreur de lecture.
+                            if (nRead == 0) throw new IOException("Connexion fermée par le serveur.");
                             char[] chars = new char[decoder.GetCharCount(buf, 0, nRead)];
                             decoder.GetChars(buf, 0, nRead, chars, 0);                        
                             // Each raised string holds one read's worth of decrypted text, which

@@ -543,7 +543,7 @@ namespace IrChat.Communication
                     {
                         this._connection.Host = Args[3];
                         this._connection.Ident = Args[2];
-                        this._connection.User = Args[6];
+                        this._connection.User = Parametre.Substring(Parametre.IndexOf(" :") + 2).Trim();
                     }
                     else
                     {

@@ -65,8 +65,9 @@ namespace IrChat.DCC
             IPEndPoint clientEP;
             try
             {
-                IPHostEntry IPs = Dns.GetHostEntry(_ip);
-                clientEP = new IPEndPoint(IPs.AddressList[0], _port);
+                // L'adresse de l'offre est prise telle quelle : elle n'a pas toujours de nom inverse.
+                IPAddress[] IPs = Dns.GetHostAddresses(_ip);
+                clientEP = new IPEndPoint(IPs[0], _port);
             }
             catch (SocketException)
             {

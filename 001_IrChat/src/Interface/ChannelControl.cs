@@ -421,12 +421,12 @@ namespace IrChat.Interface
 
 		private void DelItem(string Item)
 		{
-            ircNicklist.Items.Remove(ircNicklist.FindItemWithText(Item));
-            ircNicklist.Items.Remove(ircNicklist.FindItemWithText("~" + Item));
-            ircNicklist.Items.Remove(ircNicklist.FindItemWithText("@" + Item));
-            ircNicklist.Items.Remove(ircNicklist.FindItemWithText("&" + Item));
-            ircNicklist.Items.Remove(ircNicklist.FindItemWithText("%" + Item));
-            ircNicklist.Items.Remove(ircNicklist.FindItemWithText("+" + Item));
+            ircNicklist.Items.Remove(ircNicklist.FindItemWithText(Item, false, 0, false));
+            ircNicklist.Items.Remove(ircNicklist.FindItemWithText("~" + Item, false, 0, false));
+            ircNicklist.Items.Remove(ircNicklist.FindItemWithText("@" + Item, false, 0, false));
+            ircNicklist.Items.Remove(ircNicklist.FindItemWithText("&" + Item, false, 0, false));
+            ircNicklist.Items.Remove(ircNicklist.FindItemWithText("%" + Item, false, 0, false));
+            ircNicklist.Items.Remove(ircNicklist.FindItemWithText("+" + Item, false, 0, false));
 		}
 
 		public void RemoveNick(string Nick)
