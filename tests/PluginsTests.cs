@@ -165,11 +165,20 @@ namespace IrChat.Tests
         [Test]
         public void J34_OptionsDeDynamicLink()
         {
-            Programme.Tenir(delegate { Plugin(2).DropDownItems[0].PerformClick(); }, delegate { Options(); });
+            // Un hôte qui accepte la connexion et ne répond pas.
+            System.Net.Sockets.TcpListener muet = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            muet.Start();
+            Programme.Tenir(delegate { Plugin(2).DropDownItems[0].PerformClick(); }, delegate { Options(((System.Net.IPEndPoint)muet.LocalEndpoint).Port); });
             Assert.IsTrue(Programme.Attendre(delegate { return Plugin(2).DropDownItems.Count == 4 && Plugin(2).DropDownItems[3].Text == "Journaux"; }));
+            // Les flux se lisent hors de la fenêtre, qui reste libre pendant que le flux muet attend.
+            System.Threading.Thread.Sleep(1000);
+            DateTime debut = DateTime.Now;
+            Programme.Ui(delegate { });
+            Assert.Less((DateTime.Now - debut).TotalSeconds, 5);
+            muet.Stop();
         }
 
-        private static void Options()
+        private static void Options(int Muet)
         {
             DynamicLinkOptions o = (DynamicLinkOptions)Programme.AttendreBoite("DynamicLinkOptions");
             Assert.IsNotNull(o.Icon);
@@ -178,36 +187,51 @@ namespace IrChat.Tests
             Assert.AreEqual("Impossible de donner ce nom à une catégorie.", Programme.FermerMessageBox());
             Cliquer(o, o.Controls["button1"], "Nouvelles");
             Assert.AreEqual("Cette catégorie existe déjà.", Programme.FermerMessageBox());
+            Cliquer(o, o.Controls["button1"], "2024");
+            Assert.AreEqual("Impossible de donner ce nom à une catégorie.", Programme.FermerMessageBox());
             Cliquer(o, o.Controls["button1"], "Blogs");
 
             TreeNode cat = null;
             o.Invoke(new MethodInvoker(delegate
             {
                 cat = tv.Nodes[1];
-                NodeLabelEditEventArgs e = new NodeLabelEditEventArgs(cat, "Journaux");
-                typeof(DynamicLinkOptions).GetMethod("AfterMessageEdit", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, new object[] { tv, e });
-                Assert.IsFalse(e.CancelEdit);
-                cat.Text = "Journaux";
-                tv.SelectedNode = cat;
+                // Le nom saisi avec une espace : le nœud prend le nom de l'élément XML.
+                cat.BeginEdit();
+                tv.Controls[0].Text = "Jour naux";
+                cat.EndEdit(false);
+                Assert.AreEqual("Journaux", cat.Text);
+                tv.SelectedNode = tv.Nodes[0];
+                ClicDroit(tv, cat);
             }));
             Cliquer(o, cat.ContextMenuStrip.Items[0], "Flux", Programme.FLUX);
-            Cliquer(o, cat.ContextMenuStrip.Items[0], "Flux");
+            Cliquer(o, cat.ContextMenuStrip.Items[0], "flux");
             Assert.AreEqual("Ce nom existe déjà.", Programme.FermerMessageBox());
-            Cliquer(o, cat.ContextMenuStrip.Items[0], "Autre", "http://127.0.0.1:8765/autre");
+            Cliquer(o, cat.ContextMenuStrip.Items[0], "L'autre", "http://127.0.0.1:8765/autre");
             Assert.IsTrue(Programme.Attendre(delegate { return cat.Nodes.Count == 2; }));
-            o.Invoke(new MethodInvoker(delegate { tv.SelectedNode = cat.Nodes[1]; }));
+            o.Invoke(new MethodInvoker(delegate { ClicDroit(tv, tv.Nodes[0]); }));
+            Cliquer(o, tv.Nodes[0].ContextMenuStrip.Items[0], "Muet", "http://127.0.0.1:" + Muet + "/muet");
+            o.Invoke(new MethodInvoker(delegate { cat.Expand(); ClicDroit(tv, cat.Nodes[1]); }));
             Cliquer(o, cat.Nodes[1].ContextMenuStrip.Items[0]);
             Assert.AreEqual("Etes vous sur de vouloir supprimer ce lien ?", Programme.FermerMessageBox());
             Assert.IsTrue(Programme.Attendre(delegate { return cat.Nodes.Count == 1; }));
             o.Invoke(new MethodInvoker(delegate { }));
             Cliquer(o, o.Controls["button2"]);
-            Assert.IsTrue(Programme.Attendre(delegate { return o.IsDisposed; }));
+            Assert.IsTrue(Programme.Attendre(delegate { return !o.Visible; }));
 
             System.Xml.XmlDocument xd = new System.Xml.XmlDocument();
             xd.Load("DynamicLink.config");
             Assert.AreEqual(Programme.FLUX, xd.SelectSingleNode("/root/Journaux/lien[nom='Flux']/url").InnerText);
             Assert.AreEqual(1, xd.SelectNodes("/root/Journaux/lien").Count);
             Assert.IsNull(xd.SelectSingleNode("/root/Blogs"));
+        }
+
+        /// <summary>
+        /// Clic droit sur un nœud : la souris appuyée, avant que son menu ne s'ouvre.
+        /// </summary>
+        private static void ClicDroit(TreeView Tv, TreeNode Noeud)
+        {
+            typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(Tv, new object[] { new MouseEventArgs(MouseButtons.Right, 1, Noeud.Bounds.X + 2, Noeud.Bounds.Y + 2, 0) });
         }
 
         /// <summary>

@@ -64,8 +64,15 @@ namespace IrChat.Utilitaires
                     }
 
                     // Example: "clock 86400" gives 2 January 1970 at midnight. Seconds outside the
-                    // DateTime range make AddSeconds throw.
-                    External.Channel.Find(ServerID, Chan).Send(Udate.AddSeconds(_l).ToLongDateString() + " " + Udate.AddSeconds(_l).ToLongTimeString());
+                    // DateTime range are answered with an error.
+                    try
+                    {
+                        External.Channel.Find(ServerID, Chan).Send(Udate.AddSeconds(_l).ToLongDateString() + " " + Udate.AddSeconds(_l).ToLongTimeString());
+                    }
+                    catch (ArgumentOutOfRangeException)
+                    {
+                        External.Channel.Find(ServerID, Chan).Send("[clock] command error : argument is out of range");
+                    }
                     break;
 
                 case ("uclock"):

@@ -99,8 +99,9 @@ namespace IrChat.Utilitaires
         {
             // The dialog runs modally on a pool thread, outside the chat client's UI thread.
             _dlo = new DynamicLinkOptions();
+            // Le menu appartient au thread de la fenêtre : il y est rechargé.
             if (_dlo.ShowDialog() == DialogResult.OK)
-                ChargementCategories();
+                _link.Invoke(new VoidDelegate(ChargementCategories));
 
             _dlo.Dispose();
             _dlo = null;
@@ -161,7 +162,7 @@ namespace IrChat.Utilitaires
 
             // _cat must be rebuilt in step with the top-level items, because the refresh matches
             // items to categories by their text.
-            _cat.Clear();
+            lock (_cat) _cat.Clear();
 
             _basetsmi.DropDownItems.AddRange(new ToolStripItem[]{
                 new ToolStripMenuItem("Options", null, OuvertureOptions),
@@ -177,7 +178,7 @@ namespace IrChat.Utilitaires
                 foreach (XmlNode _xn2 in _xn.ChildNodes)
                     _sd.Add(_xn2.SelectSingleNode("nom").InnerText, _xn2.SelectSingleNode("url").InnerText);
 
-                _cat.Add(_xn.Name, _sd);
+                lock (_cat) _cat.Add(_xn.Name, _sd);
             }
 
             // Started only after _cat is filled, so the first refresh sees every category.
@@ -190,7 +191,6 @@ namespace IrChat.Utilitaires
         /// </summary>
         private void RunDelegate()
         {
-            WebClient _wc = new WebClient();
             foreach (ToolStripItem _ts in _basetsmi.DropDownItems)
             {
                 if (_ts is ToolStripMenuItem)
@@ -206,26 +206,10 @@ namespace IrChat.Utilitaires
                     {
                         ToolStripMenuItem _tsmi2 = _tsmi.DropDownItems.Add(_ent.Key as string) as ToolStripMenuItem;
 
-                        StreamReader _sr;
+                        // Un flux que Run n'a pu lire laisse le sous-menu de son lien vide.
                         XmlDocument _xd;
-                        try
-                        {
-                            // Each feed is downloaded and parsed; any failure leaves that link's
-                            // submenu empty and moves on.
-                            _sr = new StreamReader(_wc.OpenRead(_ent.Value as string), Encoding.ASCII);
-                            _xd = new XmlDocument();
-                            // No resolver, so DTDs and external entities in a feed are not
-                            // fetched.
-                            _xd.XmlResolver = null;
-                            _xd.Load(_sr.BaseStream);
-                            _sr.Close();
-                            _sr.Dispose();
-                            _sr = null;
-                        }
-                        catch
-                        {
+                        if (!_flux.TryGetValue(_ent.Value as string, out _xd))
                             continue;
-                        }
 
                         // Only RSS 2.0 layout is read; items without a title or link are skipped
                         // by the empty catch.
@@ -256,6 +240,39 @@ namespace IrChat.Utilitaires
             {
                 try
                 {
+                    // Les flux sont lus sur ce thread ; la fenêtre ne fait que refaire les menus.
+                    List<string> _urls = new List<string>();
+                    lock (_cat)
+                        foreach (StringDictionary _sd in _cat.Values)
+                            foreach (string _url in _sd.Values)
+                                _urls.Add(_url);
+
+                    WebClient _wc = new WebClient();
+                    Dictionary<string, XmlDocument> _lus = new Dictionary<string, XmlDocument>();
+                    foreach (string _url in _urls)
+                    {
+                        StreamReader _sr = null;
+                        try
+                        {
+                            // Each feed is downloaded and parsed; any failure leaves that link's
+                            // submenu empty and moves on.
+                            _sr = new StreamReader(_wc.OpenRead(_url), Encoding.ASCII);
+                            XmlDocument _xd = new XmlDocument();
+                            // No resolver, so DTDs and external entities in a feed are not
+                            // fetched.
+                            _xd.XmlResolver = null;
+                            _xd.Load(_sr.BaseStream);
+                            _lus[_url] = _xd;
+                        }
+                        catch { }
+                        finally
+                        {
+                            if (_sr != null)
+                                _sr.Close();
+                        }
+                    }
+                    _flux = _lus;
+
                     _link.Invoke(new VoidDelegate(RunDelegate));
                     Thread.Sleep(_timer);
                 }
@@ -305,6 +322,10 @@ namespace IrChat.Utilitaires
         /// </summary>
         int _timer = 60000;
         Dictionary<string, StringDictionary> _cat = new Dictionary<string, StringDictionary>();
+        /// <summary>
+        /// Flux lus par Run, par URL, pour RunDelegate.
+        /// </summary>
+        Dictionary<string, XmlDocument> _flux = new Dictionary<string, XmlDocument>();
         #endregion
     }
 }

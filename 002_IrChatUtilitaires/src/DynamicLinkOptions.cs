@@ -115,6 +115,17 @@ namespace IrChat.Utilitaires
                 }
             }
 
+            // Le nom doit pouvoir être celui d'un élément XML (pas de chiffre en tête, pas de ponctuation).
+            try
+            {
+                XmlConvert.VerifyNCName(_result);
+            }
+            catch (XmlException)
+            {
+                MessageBox.Show("Impossible de donner ce nom à une catégorie.");
+                return;
+            }
+
             _xd.SelectSingleNode("/root").AppendChild(_xd.CreateNode(XmlNodeType.Element, _result, string.Empty));
 
             TV.Nodes.Add(_result).ContextMenuStrip = cmCat;
@@ -130,18 +141,22 @@ namespace IrChat.Utilitaires
             if (_nom == null)
                 return;
 
-            // Spaces are removed from the name too, since it is checked with SelectSingleNode
-            // below.
+            // Spaces are removed from the name too, as for a category.
             _nom = _nom.Replace(" ", string.Empty);
             if (_nom.Length == 0)
                 return;
 
             // Duplicate names must be refused because the menu loader adds names to a
             // StringDictionary, which throws on duplicates.
-            if (_xn.SelectSingleNode("lien[nom='" + _nom + "']") != null)
+            // Comparés un à un sans tenir compte de la casse, comme le dictionnaire ; une
+            // apostrophe dans le nom casserait une expression XPath.
+            foreach (XmlNode _x in _xn.ChildNodes)
             {
-                MessageBox.Show("Ce nom existe déjà.");
-                return;
+                if (_x.SelectSingleNode("nom").InnerText.ToLower() == _nom.ToLower())
+                {
+                    MessageBox.Show("Ce nom existe déjà.");
+                    return;
+                }
             }
 
             string _url = InputBox.Show("URL du lien.");
@@ -205,6 +220,14 @@ namespace IrChat.Utilitaires
             }
         }
 
+        private void SelectionClicDroit(object sender, MouseEventArgs e)
+        {
+            // Les menus des nœuds agissent sur le nœud sélectionné : le clic droit sélectionne
+            // d'abord celui qui est sous le curseur.
+            if (e.Button == MouseButtons.Right)
+                TV.SelectedNode = TV.GetNodeAt(e.X, e.Y);
+        }
+
         private void Annuler(object sender, EventArgs e)
         {
             _xd = null;
@@ -229,7 +252,10 @@ namespace IrChat.Utilitaires
 
                 string _result = e.Label.Replace(" ", string.Empty);
                 if (_result.Length == 0)
+                {
+                    e.CancelEdit = true;
                     return;
+                }
 
                 if (_result == "Options")
                 {
@@ -248,6 +274,17 @@ namespace IrChat.Utilitaires
                     }
                 }
 
+                try
+                {
+                    XmlConvert.VerifyNCName(_result);
+                }
+                catch (XmlException)
+                {
+                    e.CancelEdit = true;
+                    MessageBox.Show("Impossible de donner ce nom à une catégorie.");
+                    return;
+                }
+
                 // An XML element cannot be renamed, so a new element is created, the links are
                 // copied into it and the old one removed. e.Node.Text still holds the old name
                 // here.
@@ -256,6 +293,10 @@ namespace IrChat.Utilitaires
                 foreach (XmlNode _x in _xn2.ChildNodes)
                     _xn.AppendChild(_x.CloneNode(true));
                 _xd.SelectSingleNode("/root").RemoveChild(_xn2);
+
+                // Le nœud prend le nom sans espaces de l'élément, pas le texte saisi.
+                e.CancelEdit = true;
+                e.Node.Text = _result;
             }
             else
                 e.CancelEdit = true;
@@ -330,6 +371,7 @@ namespace IrChat.Utilitaires
             this.TV.Size = new System.Drawing.Size(308, 377);
             this.TV.TabIndex = 3;
             this.TV.AfterLabelEdit += new System.Windows.Forms.NodeLabelEditEventHandler(this.AfterMessageEdit);
+            this.TV.MouseDown += new System.Windows.Forms.MouseEventHandler(this.SelectionClicDroit);
             // 
             // button1
             // 

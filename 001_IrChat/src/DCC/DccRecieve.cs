@@ -158,6 +158,7 @@ namespace IrChat.DCC
                     etat = EtatDccTransfert.Erreur;
                     _erreur = Commun.GetResString("DccTransfert.Inconnue");
                     OnChangementEtat(new DccTransfertEventArgs(this, _erreur, etat, 0));
+                    fs.Close();
                     _sck.Close();
                     _sck = null;
                     return;

@@ -171,7 +171,7 @@ namespace IrChat.DCC
             etat = EtatDccTransfert.EnCours;
             OnChangementEtat(new DccTransfertEventArgs(this, _erreur, etat, 0));
 
-            int sentbytes = 0;
+            long sentbytes = 0;
             try
             {
                 etat = EtatDccTransfert.EnCours;

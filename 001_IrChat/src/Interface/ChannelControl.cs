@@ -743,6 +743,9 @@ namespace IrChat.Interface
 				lastchar = this.ircChat.Text.Length;
 			else
 				lastchar = this.ircChat.Find(sep, cindex + 1);
+			// Le dernier mot du texte n'est suivi d'aucun séparateur.
+			if (lastchar < 0)
+				lastchar = this.ircChat.Text.Length;
 
 			if (lastchar - firstchar + 1 < 0)
 			{
