@@ -42,6 +42,20 @@ namespace IrChat.Tests
         [Test]
         public void IdentdRepondUneFoisEtRefuseUnSecondLancement()
         {
+            // L'ident d'une connexion précédente dont le serveur n'a pas fait la requête attend
+            // encore : on la lui fait.
+            using (TcpClient reste = new TcpClient())
+            {
+                try
+                {
+                    reste.Connect("127.0.0.1", 113);
+                    StreamWriter r = new StreamWriter(reste.GetStream());
+                    r.WriteLine("1, 1");
+                    r.Flush();
+                    new StreamReader(reste.GetStream()).ReadLine();
+                }
+                catch (SocketException) { }
+            }
             Assert.IsTrue(Programme.Attendre(delegate { return Identd.Instance.RunIdent("UNIX", "bob"); }));
             Assert.IsFalse(Identd.Instance.RunIdent("UNIX", "alice"));
             using (TcpClient tcp = new TcpClient())
