@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using NUnit.Framework;
 using IrChat.Communication;
@@ -166,12 +169,12 @@ namespace IrChat.Tests
         public void J34_OptionsDeDynamicLink()
         {
             // Un hôte qui accepte la connexion et ne répond pas.
-            System.Net.Sockets.TcpListener muet = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            TcpListener muet = new TcpListener(IPAddress.Loopback, 0);
             muet.Start();
-            Programme.Tenir(delegate { Plugin(2).DropDownItems[0].PerformClick(); }, delegate { Options(((System.Net.IPEndPoint)muet.LocalEndpoint).Port); });
+            Programme.Tenir(delegate { Plugin(2).DropDownItems[0].PerformClick(); }, delegate { Options(((IPEndPoint)muet.LocalEndpoint).Port); });
             Assert.IsTrue(Programme.Attendre(delegate { return Plugin(2).DropDownItems.Count == 4 && Plugin(2).DropDownItems[3].Text == "Journaux"; }));
             // Les flux se lisent hors de la fenêtre, qui reste libre pendant que le flux muet attend.
-            System.Threading.Thread.Sleep(1000);
+            Thread.Sleep(1000);
             DateTime debut = DateTime.Now;
             Programme.Ui(delegate { });
             Assert.Less((DateTime.Now - debut).TotalSeconds, 5);
