@@ -58,6 +58,14 @@ namespace IrChat.Tests
                 StringAssert.StartsWith(":j7deux!", autre.Attendre("QUIT :\"IrChat - seulement pour les chats !\""));
                 Assert.IsTrue(Programme.AttendreTexte(s.Channels["$tatus"], "Déconnecté de 127.0.0.1"));
                 Assert.IsFalse(s.Connection.Connected);
+                // La même connexion rouverte s'enregistre de nouveau.
+                Connection c = deux.Connection;
+                Assert.IsTrue(Programme.Attendre(delegate { return !c.Connected; }));
+                string bienvenue = null;
+                c.OnReadLine += delegate(object o, string l) { if (l.Contains(" 001 ")) bienvenue = l; };
+                c.Connect(null);
+                Assert.IsTrue(Programme.Attendre(delegate { return bienvenue != null; }));
+                c.Disconnect();
                 // Le même serveur, choisi de nouveau dans le menu Serveurs, se reconnecte dans l'onglet resté.
                 Assert.AreSame(s, Programme.Connecter("j7nick"));
                 string status = Programme.Texte(s.Channels["$tatus"]);
@@ -208,16 +216,25 @@ namespace IrChat.Tests
                 Assert.IsTrue(Programme.AttendreTexte(ch, "/kick : Pas assez de parametres."));
                 Programme.Taper(ch, "/ban", Keys.Return);
                 Assert.IsTrue(Programme.AttendreTexte(ch, "/ban : Pas assez de parametres."));
+                Programme.Taper(ch, "/nick", Keys.Return);
+                Assert.IsTrue(Programme.AttendreTexte(ch, "/nick : Pas assez de parametres."));
                 Programme.Taper(ch, "/echo host", Keys.Return);
                 Assert.IsTrue(Programme.AttendreTexte(ch, "Votre host : localhost"));
-                Programme.Taper(ch, "/topic #j11 :Le sujet", Keys.Return);
-                Assert.IsNotNull(autre.Attendre("TOPIC #j11 :Le sujet"));
+                Programme.Taper(ch, "/topic #j11 ::Le sujet", Keys.Return);
+                Assert.IsNotNull(autre.Attendre("TOPIC #j11 ::Le sujet"));
+                // Le topic demandé (332) garde son propre deux-points.
+                Programme.Taper(ch, "/topic #j11", Keys.Return);
+                Assert.IsTrue(Programme.AttendreTexte(ch, "Topic : :Le sujet"));
                 Programme.Taper(ch, "/whois j11autre", Keys.Return);
                 // Le nom réel entier ; l'utilisateur dépend de l'ident, qu'un ident du programme encore
                 // en attente peut donner au client de test.
                 Assert.IsTrue(Programme.AttendreTexte(s.Channels["$tatus"], "@localhost (Client de test)"));
                 s.Commandes.Ping("j11autre");
                 Assert.IsNotNull(autre.Attendre("PRIVMSG j11autre :\u0001PING "));
+                Programme.Taper(ch, "/kick #j11 j11autre", Keys.Return);
+                Assert.IsNotNull(autre.Attendre("KICK #j11 j11autre"));
+                autre.Envoyer("JOIN #j11");
+                autre.Attendre("366");
                 Programme.Taper(ch, "/kick j11autre dehors", Keys.Return);
                 Assert.IsNotNull(autre.Attendre("KICK #j11 j11autre :dehors"));
                 // Une requête ouverte avant un channel : le changement de nick les traite tous.

@@ -92,13 +92,14 @@ namespace IrChat.Utilitaires
             if (_dlo != null)
                 return;
 
+            // Créée ici, avant le thread : un second clic rapide trouve déjà _dlo.
+            _dlo = new DynamicLinkOptions();
             ThreadPool.QueueUserWorkItem(OuvertureOptionsDelegate);
         }
 
         private void OuvertureOptionsDelegate(Object state)
         {
             // The dialog runs modally on a pool thread, outside the chat client's UI thread.
-            _dlo = new DynamicLinkOptions();
             // Le menu appartient au thread de la fenêtre : il y est rechargé.
             if (_dlo.ShowDialog() == DialogResult.OK)
                 _link.Invoke(new VoidDelegate(ChargementCategories));

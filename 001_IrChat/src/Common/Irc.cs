@@ -41,9 +41,10 @@ namespace IrChat.Common
 
         public static string Timestamp()
         {
-            return "[" + (DateTime.Now.Hour < 10 ? "0" : "") + DateTime.Now.Hour +
-                ":" + (DateTime.Now.Minute < 10 ? "0" : "") + DateTime.Now.Minute +
-                ":" + (DateTime.Now.Second < 10 ? "0" : "") + DateTime.Now.Second +
+            DateTime maintenant = DateTime.Now;
+            return "[" + (maintenant.Hour < 10 ? "0" : "") + maintenant.Hour +
+                ":" + (maintenant.Minute < 10 ? "0" : "") + maintenant.Minute +
+                ":" + (maintenant.Second < 10 ? "0" : "") + maintenant.Second +
                 "]";
         }
 
@@ -94,7 +95,7 @@ namespace IrChat.Common
             /// <summary>
             /// Expression régulière afin de vérifier qu'un pseudonyme a une forme valide
             /// </summary>
-            public static Regex NickName = new Regex("^[A-Za-z\\[\\]\\\\`_^{|}][A-Za-z0-9\\[\\]\\\\`_\\-^{|}]+$", RegexOptions.Compiled);
+            public static Regex NickName = new Regex("^[A-Za-z\\[\\]\\\\`_^{|}][A-Za-z0-9\\[\\]\\\\`_\\-^{|}]*$", RegexOptions.Compiled);
             public static Regex UserName = new Regex("^[a-zA-Z][a-zA-Z0-9 '`_]+$", RegexOptions.Compiled);
         }
         #endregion

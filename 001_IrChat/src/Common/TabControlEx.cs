@@ -62,7 +62,7 @@ namespace IrChat.Common
         {
           // Sous Mono, Show ne renseigne pas SourceControl : l'onglet cliqué est gardé dans Tag.
           TabContextMenuStrip.Tag = TabPages[tabIndex];
-          TabContextMenuStrip.Show(TabPages[tabIndex], e.Location);
+          TabContextMenuStrip.Show(this, e.Location);
         }
       }
       else base.OnMouseUp(e);

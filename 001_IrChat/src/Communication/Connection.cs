@@ -320,6 +320,7 @@ namespace IrChat.Communication
 
             if (OnConnecting != null) OnConnecting(this, _reseau);
             _disconnecting = false;
+            _firstrcv = true;
 
             try
             {

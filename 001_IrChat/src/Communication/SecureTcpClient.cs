@@ -62,18 +62,16 @@ namespace IrChat.Communication
             }
             catch (Exception e)
             {
-                // Only handshake failures that carry an inner exception are reported to OnError.
-                // In every failure case the method returns with _connected still false, so Send
-                // and the reader do nothing.
-                if (e.InnerException != null)
-                {
-                    e.Data.Add("CloseConnection", true);
-                    if (OnError != null) OnError("Autentification echouée.", "NormalTcpClient::Connect", e);
-                }
+                // Every handshake failure is reported to OnError and closes the socket; the method
+                // returns with _connected still false, so Send and the reader do nothing.
+                _stream.Close();
+                _client.Close();
+                e.Data.Add("CloseConnection", true);
+                if (OnError != null) OnError("Autentification echouée.", "NormalTcpClient::Connect", e);
                 return;
             }
             _connected = true;
-            IPEndPoint EndPoint = new IPEndPoint(Dns.GetHostEntry(Host).AddressList[0], Port);
+            IPEndPoint EndPoint = new IPEndPoint(Dns.GetHostAddresses(Host)[0], Port);
             _rth = new Thread(new ThreadStart(ReadThread));
             _rth.IsBackground = true;
             _rth.Start();

@@ -646,7 +646,7 @@ namespace IrChat.Communication
                     break;
                 // 332 := Topic du Channel
                 case "332":
-                    string Topic = Parametre.Split(" ".ToCharArray(), 3)[2].Substring(1);
+                    string Topic = Parametre.Split(" ".ToCharArray(), 3)[2];
                     if (Topic.StartsWith(":"))
                     {
                         Topic = Topic.Substring(1);

@@ -59,7 +59,8 @@ namespace IrChat.DCC
             etat = EtatDccTransfert.Attente;
             OnChangementEtat(new DccTransfertEventArgs(this, _erreur, etat, 0));
 
-            IPAddress localadd = (Dns.GetHostEntry(Dns.GetHostName())).AddressList[0];
+            IPAddress localadd = Array.Find(Dns.GetHostEntry(Dns.GetHostName()).AddressList,
+                delegate(IPAddress a) { return a.AddressFamily == AddressFamily.InterNetwork; });
 
             // Bind le socket a un port local disponible
             if (General.DccPorts)
@@ -108,7 +109,7 @@ namespace IrChat.DCC
             }
             try
             {
-                long ip_long = Irc.IPAddressToLongBackwards(Dns.GetHostEntry(Dns.GetHostName()).AddressList[0].ToString());
+                long ip_long = Irc.IPAddressToLongBackwards(localadd.ToString());
 
                 _serveur.Commandes.Ctcp(nick, "DCC SEND " + Path.GetFileName(file).Replace(' ', '_') 
                     + " " + ip_long.ToString() + " " + ((IPEndPoint)_bsck.LocalEndPoint).Port + " " + size);
@@ -209,6 +210,7 @@ namespace IrChat.DCC
                 _erreur = ex.Message;
                 OnChangementEtat(new DccTransfertEventArgs(this, _erreur, etat, 0));
                 fs.Close();
+                _tsck.Close();
                 _bsck.Close();
                 _bsck = null;
                 return;

@@ -561,7 +561,7 @@ namespace IrChat.Interface
 				switch (sl[0])
 				{
 					case "echo":
-						switch (sl[1])
+						switch (sl.Length > 1 ? sl[1] : string.Empty)
 						{
 							case "ip":
                                 WriteLine(Commun.GetResString("EchoMessage.IP") + _serveur.Connection.Ip);
@@ -572,6 +572,11 @@ namespace IrChat.Interface
 						}
 						break;
 					case "nick":
+						if (sl.Length < 2)
+						{
+							WriteLine("/nick : Pas assez de parametres.");
+							break;
+						}
 						if (!this._serveur.Registered)
 						{
 							if (Irc.Regexp.NickName.IsMatch(sl[1]))
@@ -591,13 +596,13 @@ namespace IrChat.Interface
 							{
 								chan = sl[1];
 								nick = sl[2];
-								reason = sl[3];
+								if (sl.Length > 3) reason = sl[3];
 							}
 							else
 							{
 								chan = this._nom;
 								nick = sl[1];
-								reason = Message.Split(" ".ToCharArray(), 3)[2];
+								if (sl.Length > 2) reason = Message.Split(" ".ToCharArray(), 3)[2];
 							}
 							this._serveur.Commandes.Kick(chan, nick, reason);
 						}
