@@ -216,6 +216,8 @@ namespace IrChat.Tests
                 Assert.IsTrue(Programme.AttendreTexte(ch, "/kick : Pas assez de parametres."));
                 Programme.Taper(ch, "/ban", Keys.Return);
                 Assert.IsTrue(Programme.AttendreTexte(ch, "/ban : Pas assez de parametres."));
+                Programme.Taper(ch, "/me", Keys.Return);
+                Assert.IsTrue(Programme.AttendreTexte(ch, "/me : Pas assez de parametres."));
                 Programme.Taper(ch, "/nick", Keys.Return);
                 Assert.IsTrue(Programme.AttendreTexte(ch, "/nick : Pas assez de parametres."));
                 Programme.Taper(ch, "/echo host", Keys.Return);

@@ -629,6 +629,11 @@ namespace IrChat.Interface
 						}
 						break;
                     case "me":
+                        if (sl.Length < 2)
+                        {
+                            WriteLine("/me : Pas assez de parametres.");
+                            break;
+                        }
                         this._serveur.Commandes.Action(this._nom, Message.Split("".ToCharArray(), 2)[1]);
                         WriteLine(
                             "\u0003" + Values.MessageColor.Action +
