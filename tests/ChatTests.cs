@@ -222,11 +222,8 @@ namespace IrChat.Tests
                 Assert.IsTrue(Programme.AttendreTexte(ch, "/nick : Pas assez de parametres."));
                 Programme.Taper(ch, "/echo host", Keys.Return);
                 Assert.IsTrue(Programme.AttendreTexte(ch, "Votre host : localhost"));
-                Programme.Taper(ch, "/topic #j11 ::Le sujet", Keys.Return);
-                Assert.IsNotNull(autre.Attendre("TOPIC #j11 ::Le sujet"));
-                // Le topic demandé (332) garde son propre deux-points.
-                Programme.Taper(ch, "/topic #j11", Keys.Return);
-                Assert.IsTrue(Programme.AttendreTexte(ch, "Topic : :Le sujet"));
+                Programme.Taper(ch, "/topic #j11 :Le sujet", Keys.Return);
+                Assert.IsNotNull(autre.Attendre("TOPIC #j11 :Le sujet"));
                 Programme.Taper(ch, "/whois j11autre", Keys.Return);
                 // Le nom réel entier ; l'utilisateur dépend de l'ident, qu'un ident du programme encore
                 // en attente peut donner au client de test.

@@ -62,10 +62,8 @@ namespace IrChat.Communication
             }
             catch (Exception e)
             {
-                // Every handshake failure is reported to OnError and closes the socket; the method
-                // returns with _connected still false, so Send and the reader do nothing.
-                _stream.Close();
-                _client.Close();
+                // Every handshake failure is reported to OnError; the method returns with
+                // _connected still false, so Send and the reader do nothing.
                 e.Data.Add("CloseConnection", true);
                 if (OnError != null) OnError("Autentification echouée.", "NormalTcpClient::Connect", e);
                 return;
