@@ -69,7 +69,6 @@ namespace IrChat.Communication
                 return;
             }
             _connected = true;
-            IPEndPoint EndPoint = new IPEndPoint(Dns.GetHostAddresses(Host)[0], Port);
             _rth = new Thread(new ThreadStart(ReadThread));
             _rth.IsBackground = true;
             _rth.Start();

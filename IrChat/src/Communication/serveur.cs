@@ -785,7 +785,6 @@ namespace IrChat.Communication
 
         private void TraitementMessage(object source, EventArgs e, string Commande, string Sender, string Parametre, string ParamPlus)
         {
-            string[] Args = Parametre.Split(" ".ToCharArray());
             string MotAction = string.Empty;
             try
             {
