@@ -17,7 +17,7 @@ namespace IrChat.Tests
     {
         #region Connexion
         [Test]
-        public void J4_UneSaisieInvalideAfficheLErreurEtRetireLOnglet()
+        public void UneSaisieInvalideAfficheLErreurEtRetireLOnglet()
         {
             Principal.Instance.BeginInvoke(new MethodInvoker(delegate { Principal.Instance.Connecter(Programme.ADRESSE, "9abc"); }));
             StringAssert.Contains("Le nick entré n'est pas valide.", Programme.FermerMessageBox());
@@ -32,7 +32,7 @@ namespace IrChat.Tests
         }
 
         [Test]
-        public void J6_LePingDuServeurRecoitUnPong()
+        public void LePingDuServeurRecoitUnPong()
         {
             Serveur s = Programme.Connecter("j6nick");
             string pong = null;
@@ -42,7 +42,7 @@ namespace IrChat.Tests
         }
 
         [Test]
-        public void J7_QuitPuisFermetureDuStatus()
+        public void QuitPuisFermetureDuStatus()
         {
             using (ClientIrc autre = new ClientIrc("j7autre"))
             {
@@ -100,7 +100,7 @@ namespace IrChat.Tests
 
         #region Channel
         [Test]
-        public void J8_JoinRemplitLaNicklistTrieeEtColoree()
+        public void JoinRemplitLaNicklistTrieeEtColoree()
         {
             using (ClientIrc autre = new ClientIrc("j8autre"))
             {
@@ -120,7 +120,7 @@ namespace IrChat.Tests
         }
 
         [Test]
-        public void J9_EnvoiEchoHistoriqueEtCouleurs()
+        public void EnvoiEchoHistoriqueEtCouleurs()
         {
             using (ClientIrc autre = new ClientIrc("j9autre"))
             {
@@ -151,7 +151,7 @@ namespace IrChat.Tests
         }
 
         [Test]
-        public void J10_MessagesEntrantsRequetesActionsNoticesInvitesCtcp()
+        public void MessagesEntrantsRequetesActionsNoticesInvitesCtcp()
         {
             using (ClientIrc autre = new ClientIrc("j10autre"))
             {
@@ -202,7 +202,7 @@ namespace IrChat.Tests
         }
 
         [Test]
-        public void J11_CommandesMeNickKickBanEchoEtBrutes()
+        public void CommandesMeNickKickBanEchoEtBrutes()
         {
             using (ClientIrc autre = new ClientIrc("j11autre"))
             {
@@ -249,7 +249,7 @@ namespace IrChat.Tests
         }
 
         [Test]
-        public void J12_LesAutresModifientLaNicklist()
+        public void LesAutresModifientLaNicklist()
         {
             using (ClientIrc autre = new ClientIrc("j12autre"))
             using (ClientIrc trois = new ClientIrc("j12trois"))
@@ -280,7 +280,7 @@ namespace IrChat.Tests
         }
 
         [Test]
-        public void J13_FermerUnChannelEnvoiePartEtUneRequeteSeFerme()
+        public void FermerUnChannelEnvoiePartEtUneRequeteSeFerme()
         {
             using (ClientIrc autre = new ClientIrc("j13autre"))
             {

@@ -10,7 +10,7 @@ namespace IrChat.Tests
     public class ConnexionTests : Essai
     {
         [Test]
-        public void J3_ConnexionTlsAvecUnCertificatReconnu()
+        public void ConnexionTlsAvecUnCertificatReconnu()
         {
             Programme.Ui(delegate { IrChat.Interface.Principal.Instance.Connecter("localhost:+6697", "j3nick"); });
             Serveur s = IrChat.Interface.Principal.Serveurs["localhost:6697:j3nick"];
@@ -23,7 +23,7 @@ namespace IrChat.Tests
         }
 
         [Test]
-        public void J3_UnCertificatNonReconnuEstRefuse()
+        public void UnCertificatNonReconnuEstRefuse()
         {
             Programme.Ui(delegate { IrChat.Interface.Principal.Instance.Connecter("localhost:+6698", "j3refus"); });
             Serveur s = IrChat.Interface.Principal.Serveurs["localhost:6698:j3refus"];
@@ -32,7 +32,7 @@ namespace IrChat.Tests
         }
 
         [Test]
-        public void J5_LIdentRepondAuServeur()
+        public void LIdentRepondAuServeur()
         {
             Serveur s = Programme.Connecter("j5nick");
             Assert.IsTrue(Programme.Attendre(delegate { return s.Connection.Host == "localhost"; }));

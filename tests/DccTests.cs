@@ -79,7 +79,7 @@ namespace IrChat.Tests
         }
 
         [Test]
-        public void J20_J21_EnvoiEtReceptionDansLaVueDcc()
+        public void EnvoiEtReceptionDansLaVueDcc()
         {
             Serveur a = Programme.Connecter("j20a");
             Serveur b = Programme.Connecter("j20b");
@@ -124,7 +124,7 @@ namespace IrChat.Tests
         }
 
         [Test]
-        public void J21_UneReceptionDePlusDeDixSecondesVaJusquAuBout()
+        public void UneReceptionDePlusDeDixSecondesVaJusquAuBout()
         {
             Programme.Connecter("j21lent");
             Values.General.DccMode = DccMode.Accepte;
@@ -161,7 +161,7 @@ namespace IrChat.Tests
         }
 
         [Test]
-        public void J22_UnTransfertSArreteEtUnFichierAbsentEstEnErreur()
+        public void UnTransfertSArreteEtUnFichierAbsentEstEnErreur()
         {
             Serveur a = Programme.Connecter("j22a");
             string fichier = Path.Combine(Programme.Dossier, "petit.txt");
@@ -209,7 +209,7 @@ namespace IrChat.Tests
         }
 
         [Test]
-        public void J21_UneConnexionRefuseeEstEnErreurSansAttendreLeDelai()
+        public void UneConnexionRefuseeEstEnErreurSansAttendreLeDelai()
         {
             Programme.Connecter("j21b");
             // Demander : la question est posée.

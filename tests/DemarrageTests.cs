@@ -10,7 +10,7 @@ namespace IrChat.Tests
     public class DemarrageTests : Essai
     {
         [Test]
-        public void J1_LeDemarrageLitIrChatConfigEtOuvreLaFenetre()
+        public void LeDemarrageLitIrChatConfigEtOuvreLaFenetre()
         {
             Assert.AreEqual(5100, Values.General.DccPortsStart);
             Assert.AreEqual("fr-FR", Values.General.Language.Name);
@@ -19,7 +19,7 @@ namespace IrChat.Tests
         }
 
         [Test]
-        public void J2_LeMenuServeursConnecteEtAfficheLaBienvenue()
+        public void LeMenuServeursConnecteEtAfficheLaBienvenue()
         {
             Programme.Ui(delegate { ChoisirServeur("Local (" + Programme.ADRESSE + ")"); });
             Assert.IsTrue(Programme.Attendre(delegate { return Principal.Serveurs.ContainsKey(Programme.ADRESSE + ":j2nick"); }));

@@ -57,7 +57,7 @@ namespace IrChat.Tests
         }
 
         [Test]
-        public void J23_ValiderEnregistreEtAppliqueAnnulerAbandonne()
+        public void ValiderEnregistreEtAppliqueAnnulerAbandonne()
         {
             Channel ch = Programme.Rejoindre(Programme.Connecter("j23nick"), "#j23");
             Programme.Taper(ch, "en blanc", Keys.Return);
@@ -101,7 +101,7 @@ namespace IrChat.Tests
         }
 
         [Test]
-        public void J24_General()
+        public void General()
         {
             Options o = Ouvrir();
             Dans(o, delegate
@@ -136,7 +136,7 @@ namespace IrChat.Tests
         }
 
         [Test]
-        public void J25_ServeursAjouterModifierSupprimer()
+        public void ServeursAjouterModifierSupprimer()
         {
             Options o = Ouvrir();
             ListView lv = Controle<ListView>(o, "lvServeurs");
@@ -164,7 +164,7 @@ namespace IrChat.Tests
         }
 
         [Test]
-        public void J26_MessagesListesEtAffichage()
+        public void MessagesListesEtAffichage()
         {
             Options o = Ouvrir();
             TreeView tv = Controle<TreeView>(o, "TV");
@@ -203,7 +203,7 @@ namespace IrChat.Tests
         }
 
         [Test]
-        public void J27_PluginsAjouterRefuserSupprimer()
+        public void PluginsAjouterRefuserSupprimer()
         {
             Options o = Ouvrir();
             ListView lv = Controle<ListView>(o, "lvPlugin");
@@ -234,7 +234,7 @@ namespace IrChat.Tests
         }
 
         [Test]
-        public void J28_CouleursParIndex()
+        public void CouleursParIndex()
         {
             Options o = Ouvrir();
             Dans(o, delegate
@@ -256,6 +256,7 @@ namespace IrChat.Tests
             {
                 File.WriteAllText("IrChat.config", "<Root><Options><Plugins /></Options></Root>");
                 Values.MessageColor.Join = "9";
+                Values.General.DccPortsStart = 5100;
                 Principal.InitOptions();
                 Assert.AreEqual("9", Values.MessageColor.Join);
                 Assert.AreEqual(5100, Values.General.DccPortsStart);

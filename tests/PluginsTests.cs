@@ -22,7 +22,7 @@ namespace IrChat.Tests
         }
 
         [Test]
-        public void J29_LesPluginsEnregistresSontChargesAuDemarrage()
+        public void LesPluginsEnregistresSontChargesAuDemarrage()
         {
             List<string> entrees = new List<string>();
             foreach (ToolStripItem tsi in Utilitaires().DropDownItems)
@@ -31,7 +31,7 @@ namespace IrChat.Tests
         }
 
         [Test]
-        public void J30_EvenementsEtAccesExternes()
+        public void EvenementsEtAccesExternes()
         {
             List<string> vus = new List<string>();
             External ext = External.Instance;
@@ -77,7 +77,7 @@ namespace IrChat.Tests
         }
 
         [Test]
-        public void J31_DiversRepondDansLeChannel()
+        public void DiversRepondDansLeChannel()
         {
             using (ClientIrc autre = new ClientIrc("j31autre"))
             {
@@ -97,7 +97,7 @@ namespace IrChat.Tests
         }
 
         [Test]
-        public void J32_InfoPcEcritLEspaceDesDisques()
+        public void InfoPcEcritLEspaceDesDisques()
         {
             Serveur s = Programme.Connecter("j32nick");
             Programme.Ui(delegate { Utilitaires().DropDownItems[0].PerformClick(); });
@@ -106,7 +106,7 @@ namespace IrChat.Tests
         }
 
         [Test]
-        public void J34_DynamicLinkListeLesArticlesDuFlux()
+        public void DynamicLinkListeLesArticlesDuFlux()
         {
             ToolStripMenuItem dl = (ToolStripMenuItem)Utilitaires().DropDownItems[2];
             Assert.IsNotNull(dl.Image);
@@ -151,7 +151,7 @@ namespace IrChat.Tests
         }
 
         [Test]
-        public void J33_Crc32DuFichierChoisi()
+        public void Crc32DuFichierChoisi()
         {
             Serveur s = Programme.Connecter("j33nick");
             Assert.IsTrue(Programme.AttendreTexte(s.Channels["$tatus"], "End of WHOIS list"));
@@ -166,7 +166,7 @@ namespace IrChat.Tests
         }
 
         [Test]
-        public void J34_OptionsDeDynamicLink()
+        public void OptionsDeDynamicLink()
         {
             // Un hôte qui accepte la connexion et ne répond pas.
             TcpListener muet = new TcpListener(IPAddress.Loopback, 0);

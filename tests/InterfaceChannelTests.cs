@@ -10,7 +10,7 @@ using Values = IrChat.Config.Values;
 namespace IrChat.Tests
 {
     [TestFixture]
-    public class ChatTests2 : Essai
+    public class InterfaceChannelTests : Essai
     {
         internal static void Appeler(Channel Ch, string Methode, params object[] Args)
         {
@@ -21,7 +21,7 @@ namespace IrChat.Tests
         }
 
         [Test]
-        public void J14_DoubleClicSurUnNickOuvreUneRequete()
+        public void DoubleClicSurUnNickOuvreUneRequete()
         {
             using (ClientIrc autre = new ClientIrc("j14autre"))
             {
@@ -57,14 +57,14 @@ namespace IrChat.Tests
         }
 
         [Test]
-        public void J16_J17_SalutALArriveeEtCouleurDesOnglets()
+        public void SalutALArriveeEtCouleurDesOnglets()
         {
             Values.Messages.Greet["j16autre"] = "Salut toi";
             using (ClientIrc autre = new ClientIrc("j16autre"))
             {
                 Serveur s = Programme.Connecter("j16nick");
                 Channel ch = Programme.Rejoindre(s, "#j16");
-                Channel ch2 = Programme.Rejoindre(s, "#j16b");
+                Programme.Rejoindre(s, "#j16b");
                 autre.Envoyer("JOIN #j16");
                 Assert.IsNotNull(autre.Attendre("PRIVMSG #j16 :Salut toi"));
 
@@ -76,7 +76,7 @@ namespace IrChat.Tests
         }
 
         [Test]
-        public void J18_LaSelectionEstCopiee()
+        public void LaSelectionEstCopiee()
         {
             Serveur s = Programme.Connecter("j18nick");
             Channel ch = Programme.Rejoindre(s, "#j18");
@@ -97,7 +97,7 @@ namespace IrChat.Tests
         }
 
         [Test]
-        public void J19_MenuDeLaNicklist()
+        public void MenuDeLaNicklist()
         {
             Values.Messages.Kick["Flood"] = "Pas de flood";
             Values.Messages.Ban["Spam"] = "Pas de spam";
@@ -142,7 +142,7 @@ namespace IrChat.Tests
     public class ZInfosChannelTests : Essai
     {
         [Test]
-        public void J15_InformationsDuChannelEtExpiration()
+        public void InformationsDuChannelEtExpiration()
         {
             Serveur s = Programme.Connecter("j15nick");
             Channel ch = Programme.Rejoindre(s, "#j15");
@@ -151,7 +151,7 @@ namespace IrChat.Tests
                 autre.Envoyer("PRIVMSG j15nick :salut");
                 Assert.IsTrue(Programme.Attendre(delegate { return s.Channels.ContainsKey("j15autre"); }));
                 Channel requete = s.Channels["j15autre"];
-                ChatTests2.Appeler(requete, "ChannelInfos");
+                InterfaceChannelTests.Appeler(requete, "ChannelInfos");
                 Assert.IsTrue(Programme.AttendreTexte(requete, "Impossible d'obtenir les informations du channel"));
                 StringAssert.DoesNotContain("3Impossible", Programme.Texte(requete));
 
@@ -163,7 +163,7 @@ namespace IrChat.Tests
                 // s'ouvre sur le thread des informations.
                 ManualResetEvent libre = null;
                 s.Connection.OnReadLine += delegate(object o, string l) { if (libre == null && l.Contains(" 368 ")) libre = Programme.Tenir(null); };
-                ChatTests2.Appeler(ch, "ChannelInfos");
+                InterfaceChannelTests.Appeler(ch, "ChannelInfos");
                 try
                 {
                     Infos(autre);
