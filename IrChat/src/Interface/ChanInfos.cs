@@ -45,7 +45,7 @@ namespace IrChat.Interface
 		}
 		private void Chargement(object sender, EventArgs e)
 		{
-			string ast = ((string)((IrChat.Communication.Serveur.ChanInfoModes.Split(" ".ToCharArray()))[0]));
+			string ast = IrChat.Communication.Serveur.ChanInfoModes.Split(" ".ToCharArray())[0];
 			if (ast.Contains("t") == true)
 			{
 				this.cbt.Checked = true;
@@ -326,8 +326,7 @@ namespace IrChat.Interface
 			//
 			//LV
 			//
-			ColumnHeader[] tmpcoll = { this.columnHeader1, this.columnHeader2, this.columnHeader3 };
-			this.LV.Columns.AddRange(tmpcoll);
+			this.LV.Columns.AddRange(new ColumnHeader[] { this.columnHeader1, this.columnHeader2, this.columnHeader3 });
 			this.LV.Location = new Point(0xf2, 130);
 			this.LV.Name = "LV";
 			this.LV.Size = new Size(0x183, 0xfd);
